@@ -14,7 +14,8 @@ namespace Sydavan
 			/// means.
 			/// </summary>
 			Normal,                    //!< Object can be removed when cache fills up.       	
-			NotRemovable               //!< Object can not be removed when cache fills up.   
+			NotRemovable,              //!< Object can not be removed when cache fills up.   
+			Low = 2                    //!< Object is removed before others when cache fills up.
 		}
 	}
 }
