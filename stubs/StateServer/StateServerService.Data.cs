@@ -12,7 +12,7 @@ namespace Sydavan.StateServer
     public partial class StateServerService
     {
         /// <summary>The lock age CachedDataAccessor.LockTimeout reports; a read asking AbortTimedOutLocks breaks older locks.</summary>
-        public const int LockTimeoutSeconds = 90;
+        const int LockTimeoutSeconds = 90;
 
         readonly object _sync = new object();
         readonly Dictionary<string, StoredObject> _objects = new Dictionary<string, StoredObject>();

@@ -8,7 +8,6 @@ namespace Sydavan.Client
 	[Flags]
 	public enum ReadOptions
 	{
-		None = 0,
 		/// <summary>Return the object's data.</summary>
 		RetrieveObject = 0x1,
 		/// <summary>A locked object gives a result with Status Locked.</summary>
