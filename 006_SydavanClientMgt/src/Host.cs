@@ -109,16 +109,16 @@ namespace Sydavan.ClientMgt
 			}
 		}
 
-		public IPAddress NetInterface { get { return Config.NetInterface; } set { Writable.NetInterface = value; } }
-		public IPAddress SubnetMask { get { return Config.SubnetMask; } set { Writable.SubnetMask = value; } }
-		public IPAddress MulticastIP { get { return Config.MulticastIP; } set { Writable.MulticastIP = value; } }
+		public IPAddress NetInterface { get { return Config.NetInterface; } set { Writable.NetInterface = ServiceConnection.Plain(value); } }
+		public IPAddress SubnetMask { get { return Config.SubnetMask; } set { Writable.SubnetMask = ServiceConnection.Plain(value); } }
+		public IPAddress MulticastIP { get { return Config.MulticastIP; } set { Writable.MulticastIP = ServiceConnection.Plain(value); } }
 		public uint ManagementPort { get { return Config.ManagementPort; } set { Writable.ManagementPort = value; } }
 		public uint ServerPort { get { return Config.ServerPort; } set { Writable.ServerPort = value; } }
 		public uint InterconnectPort { get { return Config.InterconnectPort; } set { Writable.InterconnectPort = value; } }
 		public uint MaxStoreMemory { get { return Config.MaxStoreMemory; } set { Writable.MaxStoreMemory = value; } }
 		public bool AutoJoin { get { return Config.AutoJoin; } set { Writable.AutoJoin = value; } }
 		public string LicenseKey { get { return Config.LicenseKey; } set { Writable.LicenseKey = value; } }
-		public IPAddress GatewayAddress { get { return Config.GatewayAddress; } set { Writable.GatewayAddress = value; } }
+		public IPAddress GatewayAddress { get { return Config.GatewayAddress; } set { Writable.GatewayAddress = ServiceConnection.Plain(value); } }
 		public uint GatewayPort { get { return Config.GatewayPort; } set { Writable.GatewayPort = value; } }
 
 		public int CompareTo(IHost other)

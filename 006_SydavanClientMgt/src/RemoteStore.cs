@@ -143,9 +143,9 @@ namespace Sydavan.ClientMgt
 		/// <summary>Adds the gateways the store behind one of this list's gateways reports.</summary>
 		public void Populate() { _owner.Command(s => s.PopulateGateways(_owner.Name)); }
 
-		public void Add(IPAddress address, int port) { _owner.Command(s => s.AddGateway(_owner.Name, new IPEndPoint(address, port))); }
+		public void Add(IPAddress address, int port) { _owner.Command(s => s.AddGateway(_owner.Name, new IPEndPoint(ServiceConnection.Plain(address), port))); }
 
-		public void Remove(IPAddress address, int port) { _owner.Command(s => s.RemoveGateway(_owner.Name, new IPEndPoint(address, port))); }
+		public void Remove(IPAddress address, int port) { _owner.Command(s => s.RemoveGateway(_owner.Name, new IPEndPoint(ServiceConnection.Plain(address), port))); }
 	}
 
 	/// <summary>The remote stores of the local store (GeoServer).</summary>
@@ -188,7 +188,7 @@ namespace Sydavan.ClientMgt
 
 		public void Add(string name, int managementPort, IGateway gateway)
 		{
-			ServiceConnection.Do(s => s.AddRemoteStore(name, managementPort, new IPEndPoint(gateway.IPAddress, gateway.Port)));
+			ServiceConnection.Do(s => s.AddRemoteStore(name, managementPort, new IPEndPoint(ServiceConnection.Plain(gateway.IPAddress), gateway.Port)));
 			Refresh();
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -35,6 +36,12 @@ namespace Sydavan.ClientMgt
 					throw mapped;
 				Thread.Sleep(RetryIntervalMs);
 			}
+		}
+
+		/// <summary>A copy that serializes (Mono's IPAddress.Loopback and the like do not); null stays null.</summary>
+		internal static IPAddress Plain(IPAddress address)
+		{
+			return address == null ? null : new IPAddress(address.GetAddressBytes());
 		}
 
 		internal static void Do(Action<StateServerService> call)

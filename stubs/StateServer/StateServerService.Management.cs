@@ -91,6 +91,8 @@ namespace Sydavan.StateServer
     public partial class StateServerService
     {
         const int MaxGateways = 8;
+        // Parsed rather than IPAddress.Loopback/Broadcast: Mono's read-only instances do not serialize.
+        static readonly IPAddress Loopback = IPAddress.Parse("127.0.0.1"), Broadcast = IPAddress.Parse("255.255.255.255");
         readonly object _mgtLock = new object();
         HostConfig _config;
         bool _joined = true, _geoServerLicensed, _managementPackLicensed;
@@ -109,7 +111,7 @@ namespace Sydavan.StateServer
                 {
                     _config = new HostConfig();
                     IPAddress[] nics = LocalInterfaces();
-                    _config.NetInterface = nics.Length > 1 ? nics[1] : IPAddress.Loopback;
+                    _config.NetInterface = nics.Length > 1 ? nics[1] : Loopback;
                     _config.SubnetMask = IPAddress.Parse("255.255.255.0");
                     _config.MulticastIP = IPAddress.Parse("224.0.0.17");
                     _config.ServerPort = (uint)ServerAddress.Port;
@@ -117,7 +119,7 @@ namespace Sydavan.StateServer
                     _config.InterconnectPort = _config.ServerPort + 2;
                     _config.MaxStoreMemory = 1024;
                     _config.AutoJoin = true;
-                    _config.GatewayAddress = IPAddress.Broadcast;
+                    _config.GatewayAddress = Broadcast;
                     _config.GatewayPort = _config.ServerPort;
                     _config.LicenseKey = string.Empty;
                 }
@@ -128,7 +130,7 @@ namespace Sydavan.StateServer
         /// <summary>Loopback first, then this machine's other IPv4 addresses.</summary>
         static IPAddress[] LocalInterfaces()
         {
-            List<IPAddress> list = new List<IPAddress> { IPAddress.Loopback };
+            List<IPAddress> list = new List<IPAddress> { Loopback };
             foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
                 foreach (UnicastIPAddressInformation a in nic.GetIPProperties().UnicastAddresses)
                     if (a.Address.AddressFamily == AddressFamily.InterNetwork && !list.Contains(a.Address))
@@ -216,7 +218,7 @@ namespace Sydavan.StateServer
                 if (c.ManagementPort == c.ServerPort || c.ManagementPort == c.InterconnectPort || c.ServerPort == c.InterconnectPort)
                     throw Bad("PortsMustBeDifferent");
                 if (c.MaxStoreMemory < 1 || c.MaxStoreMemory > 4096) throw Bad("InitialStoreReservedSize");
-                if (c.GatewayAddress != null && !c.GatewayAddress.Equals(IPAddress.Broadcast) && !IsUnicast(c.GatewayAddress))
+                if (c.GatewayAddress != null && !c.GatewayAddress.Equals(Broadcast) && !IsUnicast(c.GatewayAddress))
                     throw Bad("GatewayIP");
                 if (!IsPort(c.GatewayPort)) throw Bad("GatewayPort");
                 _config = c.Copy();
@@ -532,7 +534,7 @@ namespace Sydavan.StateServer
             if (remote == null) throw new ManagementFault("CantComplete", "ERR_CANT_CONNECT_REMOTE");
             HostConfig c = remote.GetHost().Config;
             if (c.GatewayAddress == null) return;
-            IPEndPoint found = new IPEndPoint(c.GatewayAddress.Equals(IPAddress.Broadcast) ? c.NetInterface : c.GatewayAddress, (int)c.GatewayPort);
+            IPEndPoint found = new IPEndPoint(c.GatewayAddress.Equals(Broadcast) ? c.NetInterface : c.GatewayAddress, (int)c.GatewayPort);
             lock (_mgtLock)
             {
                 RemoteStoreInfo r = Find(name);
