@@ -277,11 +277,11 @@ namespace Sydavan.StateServer
             string id = backupId ?? DateTime.Now.ToString("yyyyMMddHHmmss");
             if (id.Length == 0 || id.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || id.Contains("_"))
                 throw new ManagementFault("BackRest", "ERR_INVALID_BR_ID");
-            if (appIdType == 2 && string.IsNullOrEmpty(appName)) throw new ManagementFault("BackRest", "ERR_BR_BAD_ARG_APP_ID");
+            if (appIdType == 2 && Array.IndexOf(GetAppNames(), appName) < 0) throw new ManagementFault("BackRest", "ERR_BR_BAD_ARG_APP_ID");
             try { Directory.CreateDirectory(dir); }
             catch (Exception) { throw new ManagementFault("BackRest", "ERR_INVALID_BR_PATH"); }
             if (Directory.GetFiles(dir, id + "_*.bak").Length > 0) throw new ManagementFault("BackRest", "ERR_BR_BACKUP_FILE_EXISTS");
-            uint? only = appIdType == 0 ? (uint?)null : AppIdOf(appIdType == 1 ? null : appName);
+            uint? only = appIdType == 0 ? (uint?)null : appIdType == 1 ? 0 : AppNameToId(appName);
             return StartBackRest(true, id, dir, delegate(BackRestInfo info)
             {
                 List<StoredObject> batch = new List<StoredObject>();
@@ -324,7 +324,7 @@ namespace Sydavan.StateServer
             return StartBackRest(false, backupId, dir, delegate(BackRestInfo info)
             {
                 HashSet<string> existing = new HashSet<string>();
-                foreach (StoredObject o in ExportObjects()) existing.Add(Identity(o));
+                foreach (StoredObject o in ExportObjects()) existing.Add(o.Id);
                 foreach (string f in files)
                 {
                     StoredObject[] objects;
@@ -336,7 +336,7 @@ namespace Sydavan.StateServer
                     foreach (StoredObject o in objects)
                     {
                         if (_cancelBackRest) return;
-                        bool skip = !overwriteExisting && existing.Contains(Identity(o));
+                        bool skip = !overwriteExisting && existing.Contains(o.Id);
                         try { if (!skip) ImportObject(o, overwriteExisting); }
                         catch (Exception) { lock (_mgtLock) info.FailedObjects++; continue; }
                         lock (_mgtLock) { if (skip) info.SkippedObjects++; else info.SuccessfulObjects++; }
@@ -345,8 +345,6 @@ namespace Sydavan.StateServer
                 }
             });
         }
-
-        static string Identity(StoredObject o) { return o.AppId + ":" + Convert.ToBase64String(o.Key ?? new byte[0]); }
 
         int StartBackRest(bool isBackup, string id, string dir, Action<BackRestInfo> work)
         {
