@@ -35,6 +35,10 @@ namespace Sydavan.Tests.ClientMgt
             Assert.Equal(6, store.ObjectCount);
             Assert.True(store.ObjectMemoryKBytes >= 18);
             Assert.True(store.CreatesPerSecond > 0 && store.ReadsPerSecond > 0 && store.UpdatesPerSecond > 0 && store.DeletesPerSecond > 0);
+            store.Hosts.Refresh();
+            store.Hosts[0].Refresh();
+            Assert.Equal(6, store.Hosts[0].ObjectCount);
+            Assert.Equal(store.ObjectMemoryKBytes, store.Hosts[0].ObjectMemoryKBytes);
             Assert.Equal(1, statusEvents);
             Assert.NotEqual(0, statisticsEvents);
             Assert.True(store.GetAppNames().Contains("MgtStoreTest"));
