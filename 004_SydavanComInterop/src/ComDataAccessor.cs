@@ -42,7 +42,7 @@ namespace Sydavan.ComInterop
             // Null check keeps a second call from releasing the wrapper again.
             if( _comWrapper != null )
             {
-                Marshal.ReleaseComObject(_comWrapper);
+                if( Marshal.IsComObject(_comWrapper) ) Marshal.ReleaseComObject(_comWrapper);
 
                 // Cleared so later calls skip the release instead of releasing the same object
                 // twice.
