@@ -183,7 +183,7 @@ namespace Sydavan.StateServer
             }
         }
 
-        /// <summary>Replaces the data (when given) and the settings (when given) of an object lockId holds.</summary>
+        /// <summary>Replaces the data (when given) and the settings (when given) of an object no one else holds.</summary>
         public DataStatus Update(uint appId, byte[] key, string lockId, byte[] data, StoredObject settings, bool unlock, out long version)
         {
             version = 0;
@@ -192,7 +192,7 @@ namespace Sydavan.StateServer
                 StoredObject o = Find(appId, key);
                 if (o == null)
                     return DataStatus.NotFound;
-                if (o.LockId == null || o.LockId != lockId)
+                if (o.LockId != null && o.LockId != lockId)
                     return DataStatus.Locked;
                 if (data != null)
                     o.Data = data;

@@ -120,6 +120,8 @@ namespace Sydavan.Tests.Web
                 Create(first, new Hashtable(), 1);
                 StateServerException e = Assert.Throws<StateServerException>(() => Create(second, new Hashtable(), 2));
                 Assert.Equal(StateServerResult.CollisionWhileObjectPending, e.StatusCode);
+                second.Update(new Hashtable(), Buffer(2), 0, 1, true);
+                Assert.Equal(new byte[] { 2 }, first.Read(Acquire).Bytes);
             }
         }
     }
