@@ -17,15 +17,15 @@ internal sealed class ItemComparer : IComparer
     System.Windows.Forms.SortOrder ord = System.Windows.Forms.SortOrder.Ascending;
     private SortType m_sortType;
     /// <summary>
-    /// The column Tag must be a string naming a SortType member, or Enum.Parse throws while the
-    /// comparer is being built.
+    /// The column Tag must name a SortType member (the member itself or its name), or Enum.Parse
+    /// throws while the comparer is being built.
     /// </summary>
     public ItemComparer(int column, System.Windows.Forms.SortOrder order, ListView lv)
     {
         col = column;
         ord = order;
 
-        m_sortType = (SortType)(System.Enum.Parse(typeof(SortType), (string)lv.Columns[column].Tag));
+        m_sortType = (SortType)(System.Enum.Parse(typeof(SortType), lv.Columns[column].Tag.ToString()));
     }
     /// <summary>///  实现ListViewItem 基于其标签的类型排序方法/// </summary>
     /// <param name="x">要比较的第一个对象</param>/// <param name="y">要比较的第二个对象</param>/// <returns>一个有符号的数字，指示 x 和 y 的相对值。</returns>
@@ -161,6 +161,11 @@ public sealed class AboutDialog : System.Windows.Forms.Form
     /// </summary>
     private System.Windows.Forms.RichTextBox tbInfo;
     private System.Windows.Forms.Label labelDesc;
+
+    public AboutDialog()
+    {
+        InitializeComponent();
+    }
 
     #region Assembly Attribute Accessors
 
@@ -374,12 +379,17 @@ public sealed class AboutDialog : System.Windows.Forms.Form
     #endregion
 }
 /// <summary>
-/// Base for content panels. Both virtual methods throw NotImplementedException, so a subclass must
-/// override each one before it is called.
+/// Base for content panels. OnNodeChanged and LoadContent throw NotImplementedException, so a
+/// subclass must override each one before it is called; the other virtual methods do nothing.
 /// </summary>
 public class ItemPanelBase : UserControl
 {
     private System.ComponentModel.IContainer components;
+
+    public ItemPanelBase()
+    {
+        InitializeComponent();
+    }
 
     protected override void Dispose(bool disposing)
     {
@@ -411,5 +421,17 @@ public class ItemPanelBase : UserControl
     public virtual void LoadContent()
     {
         throw new System.NotImplementedException(ResourceStrings.Lookup(1170717534));
+    }
+
+    public virtual void ShowItem(IStateItem item)
+    {
+    }
+
+    public virtual void LoadItem(IStateItem item)
+    {
+    }
+
+    public virtual void OnTabChanged()
+    {
     }
 }

@@ -9,6 +9,7 @@ using System.Web;
 using System.Web.SessionState;
 using System.Windows.Forms;
 using Sydavan.Client;
+using DotNetBrowser;
 
 public sealed class SessionStateViewer : ItemPanelBase {
     private ByteViewer byteViewer;
@@ -25,6 +26,10 @@ public sealed class SessionStateViewer : ItemPanelBase {
     private ObjectTreeListControl inspector;
     private ObjectInfoPanel infoPanel;
 
+    public SessionStateViewer() {
+        InitializeComponent();
+    }
+
     public override void ShowItem(IStateItem stateItem) {
         this.item = (CacheItem) stateItem;
         this.deserialized = (object) null;
@@ -32,14 +37,14 @@ public sealed class SessionStateViewer : ItemPanelBase {
         this.ResetHexViewer();
         this.infoPanel.LoadItem(this.item);
 
-        if (!DisplayOptions.nr(true)) {
+        if (!DisplayOptions.CheckAvailability(true)) {
             contentsBox.Text = ResourceStrings.Lookup(1170717494);
             this.inspector.Visible = false;
             this.contentsBox.Visible = true;
             return;
         }
         try {
-            DataAccessor dataAccessor = DataAccessor.CreateDataAccessor(item.je(), false);
+            DataAccessor dataAccessor = DataAccessor.CreateDataAccessor(item.GetKey(), false);
             ReadResult readResult = dataAccessor.Read(ReadOptions.IndicateRepairMode);
             if (readResult.Status == StateServerResult.ObjectNotFound) {
                 this.item.ImageIndex = this.item.SelectedImageIndex = 4;
@@ -58,7 +63,7 @@ public sealed class SessionStateViewer : ItemPanelBase {
 
         try {
             MemoryStream memoryStream = new MemoryStream(this.data);
-            if (this.item.je().IsSessionKey) {
+            if (this.item.GetKey().IsSessionKey) {
                 this.infoPanel.statusValue.Text = ResourceStrings.Lookup(1170717293);
                 this.deserialized = (object) this.ReadSessionItems(memoryStream);
             } else {
@@ -109,7 +114,7 @@ public sealed class SessionStateViewer : ItemPanelBase {
 
     private void OnKeyLinkClicked(object sender, LinkLabelLinkClickedEventArgs args) {
         HostForm hostForm = this.ParentForm as HostForm;
-        if (hostForm.lx((StateServerKey) ((LinkLabel) sender).Tag)) {
+        if (hostForm.SelectObject((StateServerKey) ((LinkLabel) sender).Tag)) {
             return;
         }
         MessageBox.Show(Strings.GetString7(), Strings.GetString5(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

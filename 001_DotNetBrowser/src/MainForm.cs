@@ -25,6 +25,11 @@ public sealed partial class MainForm : Form
     private static SortOrder order = SortOrder.None;
     private static EventHandler UserAssemblyChanged;
 
+    public MainForm()
+    {
+        InitializeComponent();
+    }
+
     /// <summary>
     /// Synchronized on a static method locks on the type, serializing subscribe and unsubscribe.
     /// </summary>

@@ -28,6 +28,10 @@ public sealed class ObjectTreeListControl : System.Windows.Forms.UserControl {
 	private System.Windows.Forms.ImageList ail;
 	private DevExpress.XtraTreeList.Nodes.TreeListNode _focusedNode;
 
+	public ObjectTreeListControl() {
+		InitializeComponent();
+	}
+
 	/// <summary>
 	/// The numeric values double as image indexes into ail, so reordering the images changes the
 	/// icons.

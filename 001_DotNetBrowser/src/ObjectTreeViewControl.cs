@@ -14,6 +14,10 @@ public sealed class ObjectTreeViewControl : System.Windows.Forms.UserControl {
 	private System.Windows.Forms.TreeView treeView1;
 	private Object _dataObject;
 
+	public ObjectTreeViewControl() {
+		InitializeComponent();
+	}
+
 	protected override void Dispose(bool disposing) {
 		if (disposing && components != null) {
 			components.Dispose();

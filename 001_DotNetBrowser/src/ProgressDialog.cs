@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using DotNetBrowser;
 
 public sealed class ProgressDialog : Form {
     private IContainer components;
@@ -9,6 +10,12 @@ public sealed class ProgressDialog : Form {
     private Label fileLabel;
     private Button cancelButton;
     private TableLayoutPanel layoutPanel;
+
+    public ProgressDialog(string caption, string text) {
+        InitializeComponent();
+        this.Text = caption;
+        this.fileLabel.Text = text;
+    }
 
     protected override void Dispose(bool disposing) {
         if (disposing && this.components != null)

@@ -7,6 +7,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 
+namespace DotNetBrowser {
 internal static class ResourceStrings {
     private static BinaryReader reader;
     private static byte[] sharedKey;
@@ -201,4 +202,5 @@ internal static class ResourceStrings {
         }
         return 0;
     }
+}
 }

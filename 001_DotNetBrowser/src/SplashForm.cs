@@ -1,5 +1,6 @@
 using   System.Drawing;
 using   System.Windows.Forms;
+using   DotNetBrowser;
 
 /// <summary>
 /// A borderless window that stays on top and is centred on the screen, with a stretched background
@@ -7,6 +8,10 @@ using   System.Windows.Forms;
 /// </summary>
 public sealed class SplashForm : Form {
 	private System.ComponentModel.IContainer components;
+
+	public SplashForm() {
+		InitializeComponent();
+	}
 
 	protected override void Dispose(bool disposing) {
 		if (disposing && components != null) {

@@ -3,6 +3,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Sydavan.Client;
+using DotNetBrowser;
 
 /// <summary>
 /// State视图-根节点
@@ -283,6 +284,8 @@ public sealed class RootNode : IStateItem
 }
 
 
+namespace DotNetBrowser
+{
 internal static class DisplayOptions
 {
     static bool s_cachedResult = false;
@@ -495,4 +498,13 @@ internal static class DisplayOptions
 
         return result;
     }
+
+    /// <summary>
+    /// A key is shown by its readable string when the caller wants one; otherwise by its bytes.
+    /// </summary>
+    public static bool GetShowKeyStrings(bool wantKeyStrings)
+    {
+        return wantKeyStrings;
+    }
+}
 }

@@ -31,6 +31,10 @@ namespace DotNetBrowser
 		private System.Windows.Forms.Label backingStoreIntervalCaption;
 		private System.Windows.Forms.Label backingStoreModeCaption;
 		private CacheItem cacheItem;
+		public ObjectInfoPanel()
+		{
+			InitializeComponent();
+		}
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && components != null)
