@@ -122,7 +122,11 @@ namespace DotNetBrowser
 			root.PopulateAsync();
 		}
 
-		private void HostForm_Shown(object sender, EventArgs e)
+		/// <summary>
+		/// The tree is built only while the host check passes: at start, once the window is up, and
+		/// on each refresh.
+		/// </summary>
+		private void CheckHost()
 		{
 			if (DisplayOptions.CheckHostConfiguration())
 				RefreshTree();
@@ -158,28 +162,30 @@ namespace DotNetBrowser
 			}
 		}
 
-		private void toolStrip_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
+		private void backButton_Click(object sender, EventArgs e)
 		{
-			if (e.ClickedItem == backButton)
-				Navigate(history.GoBack());
-			else if (e.ClickedItem == forwardButton)
-				Navigate(history.GoForward());
-			else if (e.ClickedItem == refreshButton)
+			Navigate(history.GoBack());
+		}
+
+		private void forwardButton_Click(object sender, EventArgs e)
+		{
+			Navigate(history.GoForward());
+		}
+
+		private void clearAllButton_Click(object sender, EventArgs e)
+		{
+			if (root != null && root.ConfirmClearAll())
 				RefreshTree();
-			else if (e.ClickedItem == clearAllButton)
+		}
+
+		private void userAssembliesButton_Click(object sender, EventArgs e)
+		{
+			if (userAssembliesForm != null)
+				userAssembliesForm.Close();
+			else
 			{
-				if (root != null && root.ConfirmClearAll())
-					RefreshTree();
-			}
-			else if (e.ClickedItem == userAssembliesButton)
-			{
-				if (userAssembliesForm != null)
-					userAssembliesForm.Close();
-				else
-				{
-					userAssembliesForm = new MainForm();
-					userAssembliesForm.Show(this);
-				}
+				userAssembliesForm = new MainForm();
+				userAssembliesForm.Show(this);
 			}
 		}
 
@@ -234,7 +240,11 @@ namespace DotNetBrowser
 			this.split.SuspendLayout();
 			this.SuspendLayout();
 			this.toolStrip.Items.AddRange(new ToolStripItem[] { backButton, forwardButton, refreshButton, clearAllButton, userAssembliesButton });
-			this.toolStrip.ItemClicked += new ToolStripItemClickedEventHandler(this.toolStrip_ItemClicked);
+			this.backButton.Click += new EventHandler(this.backButton_Click);
+			this.forwardButton.Click += new EventHandler(this.forwardButton_Click);
+			this.refreshButton.Click += delegate { CheckHost(); };
+			this.clearAllButton.Click += new EventHandler(this.clearAllButton_Click);
+			this.userAssembliesButton.Click += new EventHandler(this.userAssembliesButton_Click);
 			// Blank placeholders: 0 the root, 4 an object that is no longer in the store.
 			for (int i = 0; i < 5; i++)
 				this.treeImages.Images.Add(new Bitmap(16, 16));
@@ -250,7 +260,7 @@ namespace DotNetBrowser
 			this.Controls.Add(this.toolStrip);
 			this.StartPosition = FormStartPosition.CenterScreen;
 			this.Text = Application.ProductName;
-			this.Shown += new EventHandler(this.HostForm_Shown);
+			this.Shown += delegate { CheckHost(); };
 			this.FormClosing += new FormClosingEventHandler(this.HostForm_FormClosing);
 			this.split.Panel1.ResumeLayout(false);
 			this.split.ResumeLayout(false);
