@@ -80,6 +80,10 @@ public sealed partial class MainForm : Form
         Assembly[] assy = AppDomain.CurrentDomain.GetAssemblies();
         foreach (Assembly assembly in assy)
         {
+            // A dynamic assembly (e.g. the one XmlSerializer makes for Config) has no Location and
+            // is never a user assembly.
+            if (assembly.IsDynamic)
+                continue;
             string[] row = new string[assemblyList.Columns.Count];
             row[0] = assembly.GetName().Name;
             row[1] = assembly.GetName().Version.ToString();
