@@ -45,10 +45,25 @@ namespace Sydavan.Tests.Browser
         {
             using (HostForm form = new HostForm())
             {
-                // The host check's refusal is Strings 26 (Management Pack not enabled): hidden.
-                AssertHidden(Assert.ThrowsAny<Exception>(() => form.Show()), "DisplayOptions.CheckHostConfiguration");
-                Assert.Contains("Strings.GetString26", Record.Exception(() => Field<ToolStripButton>(form, "refreshButton").PerformClick()).StackTrace);
+                // The host check's refusal (Strings 26: Management Pack not enabled) is hidden; Refresh checks again.
+                AssertHidden(Assert.ThrowsAny<Exception>(() => form.Show()), "Strings.GetString26");
+                AssertHidden(Record.Exception(() => Field<ToolStripButton>(form, "refreshButton").PerformClick()), "Strings.GetString26");
                 Assert.Empty(Field<TreeView>(form, "tree").Nodes);
+            }
+        }
+
+        [Fact]
+        public void StartWithoutAServerStopsAtTheHiddenMessage()
+        {
+            Environment.SetEnvironmentVariable("SYDAVAN_SERVER", "localhost:1");
+            try
+            {
+                using (HostForm form = new HostForm())
+                    AssertHidden(Assert.ThrowsAny<Exception>(() => form.Show()), "Strings.GetString25"); // the service cannot be reached
+            }
+            finally
+            {
+                _fixture.Server.Use();
             }
         }
 
