@@ -38,10 +38,14 @@ namespace DotNetBrowser
 		public ObjectMetadata GetMetadata()
 		{
 			if (m_Metadata == null)
-				m_Metadata = DataAccessor.ReadMetadata(ReadOptions.None).Metadata;
+				m_Metadata = DataAccessor.ReadMetadata(ReadOptions.IndicateRepairMode).Metadata;
 			return m_Metadata;
 		}
 
+		/// <summary>
+		/// Package information is not shown as an object. Nothing in this product stores any among
+		/// the objects, so no key is one.
+		/// </summary>
 		public bool IsPackageInfo()
 		{
 			return false;
