@@ -395,7 +395,7 @@ namespace Sydavan.Client
 		}
 
 		/// <summary>
-		/// Needs the lock; bytes may be longer than offset + count.
+		/// Fails when another holder has the lock; bytes may be longer than offset + count.
 		/// </summary>
 		public void Update( object obj, byte[] bytes, int offset, int count, bool unlock )
 		{
@@ -408,7 +408,7 @@ namespace Sydavan.Client
 		}
 
 		/// <summary>
-		/// Writes back timeout, absolute flag, priority and replication; needs the lock.
+		/// Writes back timeout, absolute flag, priority and replication; fails when another holder has the lock.
 		/// </summary>
 		public void UpdateMetadata( ObjectMetadata metadata, bool unlock )
 		{
@@ -418,8 +418,8 @@ namespace Sydavan.Client
 		}
 
 		/// <summary>
-		/// Replaces the data (when not null) and the settings (when not null) of the object this
-		/// accessor holds locked.
+		/// Replaces the data (when not null) and the settings (when not null) of the object, unless
+		/// another holder has it locked.
 		/// </summary>
 		protected void UpdateCore( object cachedObject, byte[] data, StoredObject settings, bool unlock )
 		{
