@@ -68,6 +68,9 @@ namespace Sydavan.Console
 		[DllImport("User32", CharSet = CharSet.Auto)]
 			static extern IntPtr DispatchMessage([In]ref MSG msg);
 
+		[DllImport("User32", ExactSpelling = true)]
+			static extern bool DestroyWindow(IntPtr hWnd);
+
 		#endregion
 
 		private bool painted;
@@ -86,6 +89,8 @@ namespace Sydavan.Console
 			System.Drawing.Rectangle workingArea = Screen.PrimaryScreen.Bounds;
 
 			CreateParams p = new CreateParams();
+			// Mono's X11 driver sets the window title from Caption and rejects null.
+			p.Caption = String.Empty;
 			p.Width = image.Width;
 			p.Height = image.Height;
 			// Centers on the full primary screen bounds, taskbar included; a 400x300 image on a
@@ -94,7 +99,9 @@ namespace Sydavan.Console
 			p.Y = (workingArea.Height-p.Height)/2;
 			// The combined style flags exceed int.MaxValue as unsigned, so unchecked keeps the bit
 			// pattern instead of failing the cast.
-			p.Style = unchecked((int)(WindowStyles.WS_POPUP | WindowStyles.WS_VISIBLE));
+			// The window is created hidden and shown by ShowWindow below: Mono cannot create a
+			// NativeWindow that is visible from the start.
+			p.Style = unchecked((int)(WindowStyles.WS_POPUP));
 			p.ExStyle = (int)(WindowStylesEx.WS_EX_TOPMOST);
 			base.CreateHandle(p);
 			ShowWindow(Handle, (int)ShowWindowCommands.Show);
@@ -118,8 +125,11 @@ namespace Sydavan.Console
 		/// </summary>
 		public void Dispose()
 		{
-			// automagically calls destroywindow
-			DestroyHandle();
+			// Mono's DestroyHandle fails for a NativeWindow that belongs to no control, so the
+			// handle is released and the window destroyed through User32.
+			IntPtr handle = Handle;
+			ReleaseHandle();
+			DestroyWindow(handle);
 			if (image != null)
 			{
 				image.Dispose();

@@ -787,7 +787,7 @@ namespace Sydavan.Console
 				//Check to see if application is to start in "Install Mode"
 				if(m_bInstallMode)
 				{
-					LocalHostNode host = _localStoreNode.LocalHost;
+					HostNode host = _localStoreNode.LocalHost;
 					if(host != null)
 					{
 						treeNav.SelectedNode = host;
