@@ -281,7 +281,7 @@ namespace Sydavan.StateServer
             try { Directory.CreateDirectory(dir); }
             catch (Exception) { throw new ManagementFault("BackRest", "ERR_INVALID_BR_PATH"); }
             if (Directory.GetFiles(dir, id + "_*.bak").Length > 0) throw new ManagementFault("BackRest", "ERR_BR_BACKUP_FILE_EXISTS");
-            uint? only = appIdType == 0 ? (uint?)null : AppIdOf(appIdType == 1 ? null : appName);
+            uint? only = appIdType == 0 ? (uint?)null : (appIdType == 1 ? 0u : AppNameToId(appName));
             return StartBackRest(true, id, dir, delegate(BackRestInfo info)
             {
                 List<StoredObject> batch = new List<StoredObject>();
