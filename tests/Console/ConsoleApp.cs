@@ -50,9 +50,18 @@ namespace Sydavan.Tests.Console
         /// <summary>The window manager's part: Mono under Xvfb raises no Activated by itself.</summary>
         public void Activate() { Do(() => typeof(Form).GetMethod("OnActivated", Any).Invoke(Form, new object[] { EventArgs.Empty })); }
 
+        /// <summary>A text of the console's Sydavan.Console.StringResources.</summary>
+        public static string Res(string key)
+        {
+            return new System.Resources.ResourceManager("Sydavan.Console.StringResources", typeof(frmMain).Assembly).GetString(key);
+        }
+
         public static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, Any).GetValue(o); }
 
         public void Click(string menuItem) { Post(() => Field<MenuItem>(Form, menuItem).PerformClick()); }
+
+        /// <summary>Opens a main-menu menu as a click on it does (its Popup handler sets the items).</summary>
+        public void Popup(string menu) { Do(() => typeof(MenuItem).GetMethod("OnPopup", Any).Invoke(Field<MenuItem>(Form, menu), new object[] { EventArgs.Empty })); }
 
         public void Click(Control owner, string button) { Post(() => Field<Button>(owner, button).PerformClick()); }
 
@@ -121,7 +130,7 @@ namespace Sydavan.Tests.Console
                     foreach (Form f in OpenForms())
                         open.Add(f.GetType().Name + (f.GetType().Name == "MessageBoxForm" ? ": " + Field<string>(f, "msgbox_text")
                             : f is InternalErrorDialog ? ": " + Field<RichTextBox>(f, "tbErrorDetails").Text : ""));
-                    Assert.True(false, "timed out waiting for " + what + "; open: " + string.Join(" | ", open));
+                    Assert.Fail("timed out waiting for " + what + "; open: " + string.Join(" | ", open));
                 }
                 Thread.Sleep(50);
             }

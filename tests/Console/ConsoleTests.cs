@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Sydavan.Client;
+using Sydavan.ClientMgt;
 using Sydavan.Console;
 using Sydavan.Console.TreeNodes;
 using Sydavan.Console.UserControls;
@@ -17,7 +18,12 @@ namespace Sydavan.Tests.Console
 
         public ConsoleTests(ServerFixture fixture) { _fixture = fixture; }
 
-        static void AddObject() { new CachedDataAccessor(Guid.NewGuid()).Add("value", 10, false); }
+        static Guid AddObject()
+        {
+            Guid key = Guid.NewGuid();
+            new CachedDataAccessor(key).Add("value", 10, false);
+            return key;
+        }
 
         static string Text(Control owner, string label) { return Field<Label>(owner, label).Text; }
 
@@ -37,6 +43,176 @@ namespace Sydavan.Tests.Console
                 int before = int.Parse(app.Get(() => Text(pane, "lblNumObjsVal")));
                 AddObject();
                 app.Until(() => int.Parse(app.Get(() => Text(pane, "lblNumObjsVal"))) == before + 1, "auto-refresh");
+            }
+        }
+    
+        [Fact]
+        public void StoreMenu_RefreshClearTestJoinLeaveRestartAutoRefresh()
+        {
+            using (ConsoleApp app = new ConsoleApp().Loaded())
+            {
+                app.Activate();
+                StoreDetail pane = Assert.IsType<StoreDetail>(app.Pane);
+                IHost host = Field<IHost>(app.Node(n => n is HostNode), "_host");
+                Guid key = AddObject();
+                app.Click("mnuRefreshHostList");
+                app.Click("mnuRefreshStoreInfo");
+                app.Until(() => app.Get(() => Text(pane, "lblNumObjsVal")) != "0", "store info");
+
+                app.Click("mnuClearAllObjects");
+                Assert.Equal(Res("PROMPT_FOR_CLEAR"), app.Answer(DialogResult.Yes));
+                app.Until(() => new CachedDataAccessor(key).Retrieve(false) == null, "objects to go");
+                app.Click("mnuRefreshStoreInfo");
+                app.Until(() => app.Get(() => Text(pane, "lblNumObjsVal")) == "0", "cleared store");
+
+                app.Click("mnuTestStore");
+                Assert.Equal(Res("TEST_STORE_SUCCEEDED"), app.Answer());
+                app.Click("mnuLeaveAll");
+                Assert.Equal(Res("PROMPT_FOR_LEAVE_ALL"), app.Answer(DialogResult.Yes));
+                app.Until(() => host.Status == HostStatus.Stopped, "hosts to leave");
+                app.Click("mnuJoinAll");
+                app.Until(() => host.Status == HostStatus.Running, "hosts to join");
+                app.Click("mnuRestartAll");
+                Assert.Equal(Res("PROMPT_FOR_RESTART_ALL"), app.Answer(DialogResult.Yes));
+                app.Until(() => host.Status == HostStatus.Running, "hosts to restart");
+
+                StatusBar status = Field<StatusBar>(app.Form, "statusBar1");
+                app.Click("mnuAutoRefresh");
+                app.Until(() => Field<object>(app.Form, "timer") == null, "auto-refresh off");
+                Assert.Equal(Res("STATUS_AUTO_REFRESH_DISABLED"), app.Get(() => status.Panels[0].Text));
+                app.Click("mnuAutoRefresh");
+                app.Until(() => Field<object>(app.Form, "timer") != null, "auto-refresh on");
+                Assert.Equal(Res("STATUS_AUTO_REFRESH_ENABLED"), app.Get(() => status.Panels[0].Text));
+            }
+        }
+    
+        static HostDetail SelectHost(ConsoleApp app, out IHost host)
+        {
+            TreeNode node = app.Node(n => n is HostNode);
+            host = Field<IHost>(node, "_host");
+            app.Select(node);
+            return Assert.IsType<HostDetail>(app.Pane);
+        }
+
+        static void Tab(ConsoleApp app, Control pane, string tabControl, int page)
+        {
+            app.Do(() => Field<TabControl>(pane, tabControl).SelectedIndex = page);
+        }
+
+        [Fact]
+        public void Host_MenuStatusStatisticsLicensingChart()
+        {
+            using (ConsoleApp app = new ConsoleApp().Loaded())
+            {
+                app.Activate();
+                IHost host;
+                HostDetail pane = SelectHost(app, out host);
+                MenuItem joinLeave = Field<MenuItem>(app.Form, "mnuJoinLeaveStore");
+                app.Popup("mnuHost");
+                Assert.Equal(Res("MNU_LEAVE_STORE"), joinLeave.Text);
+                app.Click("mnuJoinLeaveStore");
+                app.Until(() => host.Status == HostStatus.Stopped, "host to leave");
+                app.Popup("mnuHost");
+                Assert.Equal(Res("MNU_JOIN_STORE"), joinLeave.Text);
+                app.Click("mnuJoinLeaveStore");
+                app.Until(() => host.Status == HostStatus.Running, "host to join");
+                app.Click("mnuRefreshHostInfo");
+                app.Click("mnuRestartService");
+
+                Tab(app, pane, "tabHostDetail", 0);
+                app.Click(pane, "btnLeave");
+                app.Until(() => app.Get(() => Text(pane, "lblStatusVal")) == "Inactive", "Leave");
+                app.Click(pane, "btnJoin");
+                app.Until(() => app.Get(() => Text(pane, "lblStatusVal")) == "Active", "Join");
+                app.Click(pane, "btnRestart");
+                int before = int.Parse(app.Get(() => Text(pane, "lblNumObjsVal")));
+                AddObject();
+                app.Click(pane, "btnRefresh");
+                app.Until(() => app.Get(() => Text(pane, "lblNumObjsVal")) == (before + 1).ToString(), "statistics");
+
+                Tab(app, pane, "tabHostDetail", 2);
+                Assert.Equal("Disabled", app.Get(() => Text(pane, "lblGeoLicensedVal")));
+                Assert.Equal(Res("NO_LICENSE_EXPIRATION"), app.Get(() => Text(pane, "lblLicenseExpirationVal")));
+                Assert.Equal(host.ServerVersion.ToString(), app.Get(() => Text(pane, "lblServerVersionVal")));
+
+                Tab(app, pane, "tabHostDetail", 3);
+                Dundas.Charting.WinControl.Chart chart = Field<Dundas.Charting.WinControl.Chart>(pane, "chart1");
+                // The 2 s chart timer samples the statistics into the last of 100 points.
+                app.Until(() => app.Get(() => chart.Series["Number of Objects"].Points.Count == 100
+                    && chart.Series["Number of Objects"].Points[99].YValues[0] == before + 1), "chart");
+            }
+        }
+
+        [Fact]
+        public void HostConfiguration_ApplyCancelAndItsChecks()
+        {
+            using (ConsoleApp app = new ConsoleApp().Loaded())
+            {
+                app.Activate();
+                IHost host;
+                HostDetail pane = SelectHost(app, out host);
+                Tab(app, pane, "tabHostDetail", 0);
+                app.Click(pane, "btnLeave");
+                app.Until(() => host.Status == HostStatus.NotActive, "host to leave");
+                Tab(app, pane, "tabHostDetail", 1);
+                IPPortTextBox server = Field<IPPortTextBox>(pane, "txtServerPort"), interconnect = Field<IPPortTextBox>(pane, "txtIntPort");
+                uint port = host.ServerPort;
+
+                app.Do(() => server.Text = Field<IPPortTextBox>(pane, "txtManagementPort").Text);
+                app.Click(pane, "btnApply");
+                Assert.Equal(Res("ERR_PORTS_MUST_BE_DIFFERENT"), app.Answer());
+                app.Click(pane, "btnCancel");
+                app.Until(() => app.Get(() => server.Text) == port.ToString(), "Cancel");
+                app.Do(() => interconnect.Text = "");
+                app.Click(pane, "btnApply");
+                Assert.Equal(Res("ERR_INVALID_PORT"), app.Answer());
+                app.Click(pane, "btnRefreshConfig");
+                app.Do(() => Field<TextBox>(pane, "txtLicenseKey").Text = "NOT-A-KEY");
+                app.Click(pane, "btnApply");
+                Assert.Equal(Res("ERR_INVALID_LICENSE_KEY"), app.Answer());
+
+                foreach (uint p in new[] { port + 10, port })
+                {
+                    app.Click(pane, "btnRefreshConfig");
+                    app.Do(() => server.Text = p.ToString());
+                    app.Click(pane, "btnApply");
+                    Assert.Equal(string.Format(Res("CHANGES_REQUIRE_RESTART"), Res("RESTART_LOCAL_HOST_WARNING")), app.Answer());
+                    app.Until(() => host.ServerPort == p, "Apply");
+                }
+                Tab(app, pane, "tabHostDetail", 0);
+                app.Click(pane, "btnJoin");
+                app.Until(() => host.Status == HostStatus.Active, "host to join");
+            }
+        }
+
+        [Fact]
+        public void JoinWithoutNetInterface_IsRefused()
+        {
+            Sydavan.StateServer.HostConfig config = _fixture.Server.Service.GetHost().Config, loopback = config.Copy();
+            loopback.NetInterface = System.Net.IPAddress.Parse("127.0.0.1");
+            _fixture.Server.Service.UpdateHost(config.NetInterface, loopback);
+            try
+            {
+                if (_fixture.Server.Service.GetHost().Joined)
+                    _fixture.Server.Service.LeaveHost(loopback.NetInterface);
+                using (ConsoleApp app = new ConsoleApp().Loaded())
+                {
+                    app.Activate();
+                    IHost host;
+                    HostDetail pane = SelectHost(app, out host);
+                    Tab(app, pane, "tabHostDetail", 0);
+                    app.Click(pane, "btnJoin");
+                    Assert.Equal(Res("ERR_NO_HOST_INTERFACE_SELECTED"), app.Answer());
+                    app.Popup("mnuHost");
+                    app.Click("mnuJoinLeaveStore");
+                    Assert.Equal(Res("ERR_NO_HOST_INTERFACE_SELECTED"), app.Answer());
+                    Assert.Equal(HostStatus.Stopped, host.Status);
+                }
+            }
+            finally
+            {
+                _fixture.Server.Service.UpdateHost(loopback.NetInterface, config);
+                _fixture.Server.Service.RestartHost(config.NetInterface);
             }
         }
     }
