@@ -215,5 +215,126 @@ namespace Sydavan.Tests.Console
                 _fixture.Server.Service.RestartHost(config.NetInterface);
             }
         }
+    
+        static string TempDir()
+        {
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "console-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        /// <summary>A restore file that the restore blocks on until the test writes it.</summary>
+        static string Fifo(string dir, string id)
+        {
+            string path = System.IO.Path.Combine(dir, id + "_1.bak");
+            System.Diagnostics.Process.Start("mkfifo", path).WaitForExit();
+            return path;
+        }
+
+        static void Restore(ConsoleApp app, StoreDetail pane, string dir, string id)
+        {
+            app.Click(pane, "btnRestore");
+            frmRestore restore = app.Dialog<frmRestore>();
+            app.Do(() =>
+            {
+                Field<TextBox>(restore, "txtBackupId").Text = id;
+                Field<RadioButton>(restore, "rbCustomLocation").Checked = true;
+                Field<TextBox>(restore, "txtCustomPath").Text = dir;
+            });
+            app.Click(restore, "btnStartRestore");
+        }
+
+        [Fact]
+        public void StoreDetail_HostsChartBackupRestoreCancel()
+        {
+            string dir = TempDir();
+            using (ConsoleApp app = new ConsoleApp().Loaded())
+            {
+                app.Activate();
+                StoreDetail pane = Assert.IsType<StoreDetail>(app.Pane);
+                Guid key = AddObject();
+                app.Click(pane, "btnRefresh");
+                app.Until(() => app.Get(() => Text(pane, "lblStatusVal")) == "Active" && Text(pane, "lblNumHostsVal") == "1", "status");
+
+                Tab(app, pane, "tabStoreDetail", 1);
+                ListView hosts = Field<ListView>(pane, "lvHosts");
+                Assert.EndsWith(" (local)", app.Get(() => hosts.Items[0].Text));
+                foreach (SortOrder order in new[] { SortOrder.Ascending, SortOrder.Descending })
+                {
+                    app.Do(() => typeof(ListView).GetMethod("OnColumnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(hosts, new object[] { new ColumnClickEventArgs(2) }));
+                    Assert.Equal(order, Field<SortOrder>(pane, "m_ListSortOrder"));
+                    Assert.Equal("ListViewItemIPComparer", app.Get(() => hosts.ListViewItemSorter.GetType().Name));
+                }
+
+                Tab(app, pane, "tabStoreDetail", 2);
+                Dundas.Charting.WinControl.Chart chart = Field<Dundas.Charting.WinControl.Chart>(pane, "chart1");
+                string count = app.Get(() => Text(pane, "lblNumObjsVal"));
+                app.Until(() => app.Get(() => chart.Series["Number of Objects"].Points.Count == 100
+                    && chart.Series["Number of Objects"].Points[99].YValues[0].ToString() == count), "chart");
+
+                Tab(app, pane, "tabStoreDetail", 3);
+                app.Click(pane, "btnBackup");
+                frmBackup backup = app.Dialog<frmBackup>();
+                app.Do(() =>
+                {
+                    Field<TextBox>(backup, "txtBackupId").Text = "one";
+                    Field<RadioButton>(backup, "rbCustomLocation").Checked = true;
+                    Field<TextBox>(backup, "txtCustomPath").Text = dir;
+                });
+                app.Click(backup, "btnStartBackup");
+                Assert.NotEmpty(app.Answer());
+                Assert.NotEmpty(System.IO.Directory.GetFiles(dir, "one_*.bak"));
+
+                _fixture.Server.Service.ClearAllObjects();
+                Restore(app, pane, dir, "one");
+                Assert.NotEmpty(app.Answer());
+                Assert.Equal("value", new CachedDataAccessor(key).Retrieve(false));
+
+                string fifo = Fifo(dir, "two");
+                Restore(app, pane, dir, "two");
+                app.Until(() => app.Get(() => Text(pane, "lblBackRestStatusVal")) == "Restore in progress", "restore to run");
+                app.Click(pane, "btnCancelBackRest");
+                app.Do(() => { });
+                using (System.IO.File.OpenWrite(fifo)) { }
+                Assert.NotEmpty(app.Answer());
+                app.Until(() => app.Get(() => Text(pane, "lblBackRestStatusVal")) == "Inactive", "restore to end");
+            }
+        }
+
+        [Fact]
+        public void BackupAndRestoreDialogs_CheckTheirInput()
+        {
+            using (ConsoleApp app = new ConsoleApp().Loaded())
+            {
+                app.Activate();
+                StoreDetail pane = Assert.IsType<StoreDetail>(app.Pane);
+                Tab(app, pane, "tabStoreDetail", 3);
+                app.Click(pane, "btnBackup");
+                frmBackup backup = app.Dialog<frmBackup>();
+                app.Do(() => Field<RadioButton>(backup, "rbCustomLocation").Checked = true);
+                app.Do(() => Field<TextBox>(backup, "txtCustomPath").Text = "");
+                app.Click(backup, "btnStartBackup");
+                Assert.Equal(Res("ERR_NO_BACKUP_PATH"), app.Answer());
+                app.Do(() => Field<TextBox>(backup, "txtCustomPath").Text = TempDir());
+                app.Do(() => Field<TextBox>(backup, "txtBackupId").Text = "bad_id");
+                app.Click(backup, "btnStartBackup");
+                Assert.NotEmpty(app.Answer());
+                Assert.True(app.Get(() => backup.Visible));
+                app.Close(backup, DialogResult.Cancel);
+
+                app.Click(pane, "btnRestore");
+                frmRestore restore = app.Dialog<frmRestore>();
+                app.Do(() => Field<TextBox>(restore, "txtBackupId").Text = "");
+                app.Click(restore, "btnStartRestore");
+                Assert.Equal(Res("ERR_NO_RESTORE_ID"), app.Answer());
+                app.Do(() => Field<TextBox>(restore, "txtBackupId").Text = "missing");
+                app.Do(() => Field<RadioButton>(restore, "rbCustomLocation").Checked = true);
+                app.Do(() => Field<TextBox>(restore, "txtCustomPath").Text = "");
+                app.Click(restore, "btnStartRestore");
+                Assert.Equal(Res("ERR_NO_BACKUP_PATH"), app.Answer());
+                app.Close(restore, DialogResult.Cancel);
+            }
+        }
     }
 }
