@@ -40,15 +40,22 @@ namespace Sydavan.Tests.Console
 
         public bool Running { get { return _ui.IsAlive; } }
 
-        public void Do(Action a) { Form.Invoke(a); }
+        public void Do(Action a) { Get(() => { a(); return 0; }); }
 
-        public T Get<T>(Func<T> f) { return (T)Form.Invoke(f); }
+        /// <summary>Runs f on the UI thread; fails instead of hanging when the UI thread is stuck in a dialog.</summary>
+        public T Get<T>(Func<T> f)
+        {
+            IAsyncResult r = Form.BeginInvoke(f);
+            if (!r.AsyncWaitHandle.WaitOne(Timeout))
+                Assert.Fail("UI thread busy; open: " + Describe());
+            return (T)Form.EndInvoke(r);
+        }
 
         /// <summary>Starts an action that opens a modal dialog and returns at once.</summary>
         public void Post(Action a) { Form.BeginInvoke(a); }
 
         /// <summary>The window manager's part: Mono under Xvfb raises no Activated by itself.</summary>
-        public void Activate() { Do(() => typeof(Form).GetMethod("OnActivated", Any).Invoke(Form, new object[] { EventArgs.Empty })); }
+        public void Activate() { Post(() => typeof(Form).GetMethod("OnActivated", Any).Invoke(Form, new object[] { EventArgs.Empty })); }
 
         /// <summary>A text of the console's Sydavan.Console.StringResources.</summary>
         public static string Res(string key)
@@ -125,15 +132,18 @@ namespace Sydavan.Tests.Console
             while (!done())
             {
                 if (DateTime.Now > end)
-                {
-                    List<string> open = new List<string>();
-                    foreach (Form f in OpenForms())
-                        open.Add(f.GetType().Name + (f.GetType().Name == "MessageBoxForm" ? ": " + Field<string>(f, "msgbox_text")
-                            : f is InternalErrorDialog ? ": " + Field<RichTextBox>(f, "tbErrorDetails").Text : ""));
-                    Assert.Fail("timed out waiting for " + what + "; open: " + string.Join(" | ", open));
-                }
+                    Assert.Fail("timed out waiting for " + what + "; open: " + Describe());
                 Thread.Sleep(50);
             }
+        }
+
+        static string Describe()
+        {
+            List<string> open = new List<string>();
+            foreach (Form f in OpenForms())
+                open.Add(f.GetType().Name + (f.GetType().Name == "MessageBoxForm" ? ": " + Field<string>(f, "msgbox_text")
+                    : f is InternalErrorDialog ? ": " + Field<RichTextBox>(f, "tbErrorDetails").Text : ""));
+            return string.Join(" | ", open);
         }
 
         public void Dispose()

@@ -34,7 +34,7 @@ namespace Sydavan.Tests.Console
             {
                 Assert.NotNull(Field<SplashScreen>(app.Form, "splash"));
                 app.Activate();
-                Assert.Null(Field<SplashScreen>(app.Form, "splash"));
+                app.Until(() => Field<SplashScreen>(app.Form, "splash") == null, "splash to close");
                 Assert.Equal("Local Store", app.Node(n => n is StoreNode).Text);
                 Assert.EndsWith(" (local)", app.Node(n => n is HostNode).Text);
                 StoreDetail pane = Assert.IsType<StoreDetail>(app.Pane);
@@ -334,6 +334,127 @@ namespace Sydavan.Tests.Console
                 app.Click(restore, "btnStartRestore");
                 Assert.Equal(Res("ERR_NO_BACKUP_PATH"), app.Answer());
                 app.Close(restore, DialogResult.Cancel);
+            }
+        }
+    
+        [Fact]
+        public void RemoteStores_BehindTheGeoServerGate()
+        {
+            using (ConsoleApp app = new ConsoleApp().Loaded())
+            {
+                Assert.Null(app.Node(n => n is RemoteListNode));
+                Assert.False(app.Get(() => Field<MenuItem>(app.Form, "mnuRemote").Visible));
+            }
+            _fixture.Server.Service.SetLicensedForTest(true, false);
+            try
+            {
+                using (ConsoleApp app = new ConsoleApp().Loaded())
+                {
+                    app.Activate();
+                    Assert.True(app.Get(() => Field<MenuItem>(app.Form, "mnuRemote").Visible));
+                    app.Select(app.Node(n => n is RemoteListNode));
+                    RemoteListDetail list = Assert.IsType<RemoteListDetail>(app.Pane);
+                    app.Do(() =>
+                    {
+                        Field<TextBox>(list, "txtStoreName").Text = "site1";
+                        Field<IPAddressBox>(list, "ipGateway").Text = "127.0.0.1";
+                        Field<IPPortTextBox>(list, "txtMgtPort").Text = "7000";
+                        Field<IPPortTextBox>(list, "txtSvrPort").Text = _fixture.Server.Port.ToString();
+                    });
+                    app.Click(list, "btnAdd");
+                    app.Until(() => app.Node(n => n is RemoteStoreNode) != null, "site node");
+                    TreeNode siteNode = app.Node(n => n is RemoteStoreNode);
+                    IRemoteStore site = Field<IRemoteStore>(siteNode, "_remStore");
+                    Assert.Equal(1, app.Get(() => Field<ListView>(list, "lvRemStores").Items.Count));
+
+                    app.Popup("mnuRemote");
+                    Assert.True(Field<MenuItem>(app.Form, "mnuStartAllRemote").Enabled);
+                    app.Click("mnuRefreshRemoteList");
+                    app.Click("mnuStartAllRemote");
+                    app.Until(() => site.Status == StoreStatus.Running, "Start All");
+                    app.Click("mnuStopAllRemote");
+                    app.Until(() => site.Status == StoreStatus.Stopped, "Stop All");
+                    app.Click("mnuSyncAllRemote");
+                    app.Until(() => site.Status == StoreStatus.Running, "Sync All");
+                    app.Click(list, "btnStopAll");
+                    app.Until(() => site.Status == StoreStatus.Stopped, "Stop All button");
+
+                    app.Select(siteNode);
+                    RemoteStoreDetail detail = Assert.IsType<RemoteStoreDetail>(app.Pane);
+                    app.Click(detail, "btnTest");
+                    Assert.Equal(Res("TEST_REMOTE_STORE_SUCCEEDED"), app.Answer());
+                    app.Click(detail, "btnStart");
+                    app.Until(() => app.Get(() => Text(detail, "lblStatusVal")) == "Active", "Start");
+                    app.Click(detail, "btnStop");
+                    app.Until(() => app.Get(() => Text(detail, "lblStatusVal")) == "Inactive", "Stop");
+                    app.Do(() =>
+                    {
+                        Field<IPAddressBox>(detail, "ipGateway").Text = "127.0.0.1";
+                        Field<IPPortTextBox>(detail, "txtSvrPort").Text = "1";
+                    });
+                    app.Click(detail, "btnAdd");
+                    app.Until(() => app.Get(() => Field<ListView>(detail, "lvGateways").Items.Count) == 2, "gateway");
+
+                    app.Popup("mnuSite");
+                    Assert.True(Field<MenuItem>(app.Form, "mnuStartRemote").Enabled);
+                    app.Click("mnuSyncRemote");
+                    app.Until(() => site.Status == StoreStatus.Running, "Site Sync");
+                    app.Click("mnuStopRemote");
+                    app.Until(() => site.Status == StoreStatus.Stopped, "Site Stop");
+                    app.Click("mnuStartRemote");
+                    app.Until(() => site.Status == StoreStatus.Running, "Site Start");
+                    app.Click("mnuTestRemote");
+                    Assert.Equal(Res("TEST_REMOTE_STORE_SUCCEEDED"), app.Answer());
+                    app.Click("mnuRemoveRemote");
+                    Assert.Equal(string.Format(Res("PROMPT_FOR_REMOVE_REMOTE"), "site1"), app.Answer(DialogResult.Yes));
+                    app.Until(() => app.Node(n => n is RemoteStoreNode) == null, "site removed");
+                }
+            }
+            finally { _fixture.Server.Service.SetLicensedForTest(false, false); }
+        }
+    
+        [Fact]
+        public void RemoteClient_ConfigurationNodeTabAndMenu()
+        {
+            using (ServerProcess client = new ServerProcess("--remote-client"))
+            {
+                client.Use();
+                try
+                {
+                    using (ConsoleApp app = new ConsoleApp().Loaded())
+                    {
+                        Assert.True(app.Get(() => Field<MenuItem>(app.Form, "mnuRemoteClient").Visible));
+                        Assert.DoesNotContain(" (local)", app.Node(n => n is HostNode).Text);
+                        app.Activate();
+                        Assert.Equal(Res("PROMPT_FOR_REMCLIENT_CONFIG"), app.Answer());
+                        RemoteClientDetail pane = Assert.IsType<RemoteClientDetail>(app.Pane);
+                        Assert.Equal("Not configured", app.Get(() => Text(pane, "lblStatusVal")));
+
+                        app.Do(() =>
+                        {
+                            Field<IPAddressBox>(pane, "ipGateway").Text = "127.0.0.1";
+                            Field<IPPortTextBox>(pane, "txtSvrPort").Text = Field<TextBox>(pane, "txtMgtPort").Text;
+                        });
+                        app.Click(pane, "btnAdd");
+                        Assert.Equal(Res("ERR_PORTS_MUST_BE_DIFFERENT"), app.Answer());
+                        app.Do(() => Field<IPPortTextBox>(pane, "txtSvrPort").Text = client.Port.ToString());
+                        app.Click(pane, "btnAdd");
+                        app.Until(() => app.Get(() => Text(pane, "lblStatusVal")) == "Connected", "gateway added");
+
+                        app.Popup("mnuRemoteClient");
+                        Assert.True(Field<MenuItem>(app.Form, "mnuPopulateRemoteClient").Enabled);
+                        app.Click("mnuPopulateRemoteClient");
+                        app.Click("mnuRefreshRemoteClient");
+                        ListView gateways = Field<ListView>(pane, "lvGateways");
+                        app.Click(pane, "btnRefresh");
+                        app.Until(() => app.Get(() => gateways.Items.Count) == 2, "populated gateways");
+                        app.Do(() => { foreach (ListViewItem item in gateways.Items) item.Selected = item.Text == "127.0.0.1"; });
+                        app.Click(pane, "btnRemove");
+                        app.Click(pane, "btnRefresh");
+                        app.Until(() => app.Get(() => gateways.Items.Count) == 1, "gateway removed");
+                    }
+                }
+                finally { _fixture.Server.Use(); }
             }
         }
     }
