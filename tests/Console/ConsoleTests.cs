@@ -457,5 +457,79 @@ namespace Sydavan.Tests.Console
                 finally { _fixture.Server.Use(); }
             }
         }
+    
+        [Fact]
+        public void InstallMode_OpensTheLocalHostConfiguration()
+        {
+            using (ConsoleApp app = new ConsoleApp("-i").Loaded())
+            {
+                app.Activate();
+                Assert.Equal(Res("PROMPT_FOR_CONFIG"), app.Answer());
+                HostDetail pane = Assert.IsType<HostDetail>(app.Pane);
+                Assert.Equal(1, app.Get(() => Field<TabControl>(pane, "tabHostDetail").SelectedIndex));
+            }
+        }
+
+        [Fact]
+        public void NoServer_CannotConnectAndExits()
+        {
+            Environment.SetEnvironmentVariable("SYDAVAN_SERVER", "localhost:1");
+            try
+            {
+                using (ConsoleApp app = new ConsoleApp())
+                {
+                    Assert.Equal(Res("CANNOT_CONNECT_TO_SERVICE"), app.Answer());
+                    app.Until(() => !app.Running, "exit");
+                }
+            }
+            finally { _fixture.Server.Use(); }
+        }
+
+        [Fact]
+        public void HelpAboutAndExit_AskingWhileARestoreRuns()
+        {
+            string dir = TempDir(), fifo = Fifo(dir, "three");
+            using (ConsoleApp app = new ConsoleApp().Loaded())
+            {
+                app.Activate();
+                string noHelp = string.Format(Res("ERR_CANT_LAUNCH_HELP"), "");
+                app.Click("mnuHelpContents");
+                Assert.StartsWith(noHelp, app.Answer());
+                app.Click("mnuHelpIndex");
+                Assert.StartsWith(noHelp, app.Answer());
+                app.Click("mnuAbout");
+                AboutBox about = app.Dialog<AboutBox>();
+                Assert.Equal(Res("ABOUT_BOX_TEXT"), app.Get(() => Text(about, "lblAbout")));
+                app.Close(about, DialogResult.OK);
+
+                StoreDetail pane = Assert.IsType<StoreDetail>(app.Pane);
+                Tab(app, pane, "tabStoreDetail", 3);
+                Restore(app, pane, dir, "three");
+                app.Until(() => app.Get(() => Text(pane, "lblBackRestStatusVal")) == "Restore in progress", "restore to run");
+                app.Click("mnuExit");
+                Assert.Equal(Res("WARN_BACKUP_RUNNING"), app.Answer(DialogResult.No));
+                Assert.True(app.Get(() => app.Form.Visible));
+                using (System.IO.File.OpenWrite(fifo)) { }
+                Assert.NotEmpty(app.Answer());
+                app.Until(() => app.Get(() => Text(pane, "lblBackRestStatusVal")) == "Inactive", "restore to end");
+                app.Click("mnuExit");
+                app.Until(() => !app.Running, "exit");
+            }
+        }
+
+        [Fact]
+        public void UnexpectedError_InternalErrorDialogThenExit()
+        {
+            using (ConsoleApp app = new ConsoleApp().Loaded())
+            {
+                app.Activate();
+                app.Do(() => Field<Panel>(app.Form, "pnlDetail").Controls.Clear());
+                app.Click("mnuRefreshStoreInfo");
+                InternalErrorDialog error = app.Dialog<InternalErrorDialog>();
+                Assert.Contains("ArgumentOutOfRangeException", app.Get(() => Field<RichTextBox>(error, "tbErrorDetails").Text));
+                app.Click(error, "btnOK");
+                app.Until(() => !app.Running, "exit");
+            }
+        }
     }
 }
