@@ -1,8 +1,10 @@
 /* Stand-in for user32.dll (there is no user32 under Mono): the Win32 calls that the console's
  * SplashScreen and frmMain make, mapped to this library by the dllmap in SydavanConsole.exe.config.
  * Under Mono a window handle is the X window, and a "DC" that System.Drawing's Graphics.FromHdc
- * takes is a libgdiplus graphics; so ShowWindow maps that X window and BeginPaint hands out a
- * graphics drawing on it, both through a display connection of this library's own. Mono runs
+ * takes is a libgdiplus graphics; so ShowWindow maps that X window, BeginPaint hands out the
+ * graphics of a bitmap the window's size and EndPaint copies that bitmap onto the window, all
+ * through a display connection of this library's own. (Graphics.FromHdc's graphics is never
+ * disposed by the splash screen, so it stays on the bitmap, which is kept.) Mono runs
  * the message loop: GetMessage gives the window one WM_PAINT and then WM_QUIT, and DispatchMessage
  * posts that WM_PAINT into Mono's loop, which delivers it to the window's WndProc once it runs.
  * GetFocus knows no Win32 focus window and returns NULL. DestroyWindow is
@@ -30,6 +32,11 @@ static unsigned long (*x_intern_atom)(void *, const char *, int);
 static int (*x_send_event)(void *, unsigned long, int, long, XClientMessageEvent *);
 static int (*gdip_from_drawable)(unsigned long, void *, void **);
 static int (*gdip_delete)(void *);
+static int (*gdip_bitmap)(int, int, int, int, void *, void **);
+static int (*gdip_image_graphics)(void *, void **);
+static int (*gdip_draw_image)(void *, void *, int, int);
+static int (*x_geometry)(void *, unsigned long, unsigned long *, int *, int *, unsigned int *, unsigned int *, unsigned int *, unsigned int *);
+static void *bitmap; /* the last BeginPaint's */
 
 static int load(void)
 {
@@ -49,6 +56,10 @@ static int load(void)
 	x_send_event = (int (*)(void *, unsigned long, int, long, XClientMessageEvent *))dlsym(x11, "XSendEvent");
 	gdip_from_drawable = (int (*)(unsigned long, void *, void **))dlsym(gdip, "GdipCreateFromXDrawable_linux");
 	gdip_delete = (int (*)(void *))dlsym(gdip, "GdipDeleteGraphics");
+	gdip_bitmap = (int (*)(int, int, int, int, void *, void **))dlsym(gdip, "GdipCreateBitmapFromScan0");
+	gdip_image_graphics = (int (*)(void *, void **))dlsym(gdip, "GdipGetImageGraphicsContext");
+	gdip_draw_image = (int (*)(void *, void *, int, int))dlsym(gdip, "GdipDrawImageI");
+	x_geometry = (int (*)(void *, unsigned long, unsigned long *, int *, int *, unsigned int *, unsigned int *, unsigned int *, unsigned int *))dlsym(x11, "XGetGeometry");
 	if (!x_open || !x_flush || !x_map_raised || !x_query_tree || !x_free || !x_destroy || !x_intern_atom || !x_send_event || !gdip_from_drawable || !gdip_delete)
 		return 0;
 	display = x_open(NULL);
@@ -57,16 +68,23 @@ static int load(void)
 
 void *BeginPaint(void *hwnd, PAINTSTRUCT *ps)
 {
+	unsigned long root;
+	int x, y;
+	unsigned int w, h, border, depth;
 	ps->hdc = NULL;
-	if (load() && gdip_from_drawable((unsigned long)hwnd, display, &ps->hdc) != 0)
+	if (load() && x_geometry(display, (unsigned long)hwnd, &root, &x, &y, &w, &h, &border, &depth)
+		&& gdip_bitmap(w, h, 0, 0x26200A /* 32bpp ARGB */, NULL, &bitmap) == 0
+		&& gdip_image_graphics(bitmap, &ps->hdc) != 0)
 		ps->hdc = NULL;
 	return ps->hdc;
 }
 
 int EndPaint(void *hwnd, PAINTSTRUCT *ps)
 {
-	if (ps->hdc) {
-		gdip_delete(ps->hdc);
+	void *window;
+	if (ps->hdc && gdip_from_drawable((unsigned long)hwnd, display, &window) == 0) {
+		gdip_draw_image(window, bitmap, 0, 0);
+		gdip_delete(window);
 		x_flush(display);
 	}
 	return 1;
