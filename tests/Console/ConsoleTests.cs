@@ -171,17 +171,32 @@ namespace Sydavan.Tests.Console
                 app.Click(pane, "btnApply");
                 Assert.Equal(Res("ERR_INVALID_LICENSE_KEY"), app.Answer());
 
+                string restart = string.Format(Res("CHANGES_REQUIRE_RESTART"), Res("RESTART_LOCAL_HOST_WARNING"));
                 foreach (uint p in new[] { port + 10, port })
                 {
                     app.Click(pane, "btnRefreshConfig");
                     app.Do(() => server.Text = p.ToString());
                     app.Click(pane, "btnApply");
-                    Assert.Equal(string.Format(Res("CHANGES_REQUIRE_RESTART"), Res("RESTART_LOCAL_HOST_WARNING")), app.Answer());
+                    Assert.Equal(restart, app.Answer());
                     app.Until(() => host.ServerPort == p, "Apply");
                 }
-                Tab(app, pane, "tabHostDetail", 0);
-                app.Click(pane, "btnJoin");
+                // Values the updatable copy takes but the host refuses on Update.
+                foreach (string[] bad in new[] { new[] { "ipSubnetMask", "255.0.255.0", "ERR_INVALID_SUBNET" }, new[] { "ipMulticastAddress", "10.0.0.1", "ERR_INVALID_IP_ADDRESS" } })
+                {
+                    app.Click(pane, "btnRefreshConfig");
+                    app.Do(() => Field<IPAddressBox>(pane, bad[0]).Text = bad[1]);
+                    app.Click(pane, "btnApply");
+                    Assert.Equal(restart, app.Answer());
+                    Assert.Equal(Res(bad[2]), app.Answer());
+                }
+
+                app.Click(pane, "btnRefreshConfig");
+                app.Do(() => Field<IPAddressBox>(pane, "ipSubnetMask").Text = "255.255.0.0");
+                _fixture.Server.Service.JoinHost(host.Address);
                 app.Until(() => host.Status == HostStatus.Active, "host to join");
+                app.Click(pane, "btnApply");
+                Assert.Equal(Res("ERR_HOST_NO_LONGER_INACTIVE"), app.Answer());
+                app.Until(() => app.Get(() => Field<IPAddressBox>(pane, "ipSubnetMask").Text) == "255.255.255.0", "edits discarded");
             }
         }
 
