@@ -312,7 +312,7 @@ namespace Sydavan.Tests.Console
                 app.Click(pane, "btnCancelBackRest");
                 app.Do(() => { });
                 using (System.IO.File.OpenWrite(fifo)) { }
-                Assert.NotEmpty(app.Answer());
+                Assert.Contains("cancelled", app.Answer());
                 app.Until(() => app.Get(() => Text(pane, "lblBackRestStatusVal")) == "Inactive", "restore to end");
             }
         }
@@ -369,6 +369,9 @@ namespace Sydavan.Tests.Console
                     Assert.True(app.Get(() => Field<MenuItem>(app.Form, "mnuRemote").Visible));
                     app.Select(app.Node(n => n is RemoteListNode));
                     RemoteListDetail list = Assert.IsType<RemoteListDetail>(app.Pane);
+                    app.Do(() => Field<TextBox>(list, "txtStoreName").Text = "bad name");
+                    app.Click(list, "btnAdd");
+                    Assert.Equal(Res("ERR_INVALID_REMOTE_STORE_NAME"), app.Answer());
                     app.Do(() =>
                     {
                         Field<TextBox>(list, "txtStoreName").Text = "site1";
@@ -408,7 +411,13 @@ namespace Sydavan.Tests.Console
                         Field<IPPortTextBox>(detail, "txtSvrPort").Text = "1";
                     });
                     app.Click(detail, "btnAdd");
-                    app.Until(() => app.Get(() => Field<ListView>(detail, "lvGateways").Items.Count) == 2, "gateway");
+                    ListView gateways = Field<ListView>(detail, "lvGateways");
+                    app.Until(() => app.Get(() => gateways.Items.Count) == 2, "gateway");
+                    app.Do(() => { foreach (ListViewItem item in gateways.Items) item.Selected = item.SubItems[1].Text == "1"; });
+                    app.Click(detail, "btnRemove");
+                    app.Until(() => app.Get(() => gateways.Items.Count) == 1, "gateway removed");
+                    app.Do(() => Field<RadioButton>(detail, "rbAutoRepl").Checked = true);
+                    Assert.True(site.AutoStart);
 
                     app.Popup("mnuSite");
                     Assert.True(Field<MenuItem>(app.Form, "mnuStartRemote").Enabled);
