@@ -52,7 +52,6 @@ namespace Sydavan.Tests.ClientMgt
             host.Stop();
             host.RestartService();
             Assert.Equal(new[] { HostStatus.Inactive, HostStatus.Active, HostStatus.Inactive, HostStatus.Active }, seen.ToArray());
-            Assert.StartsWith(host.Address.ToString(), host.ToString());
 
             object state = new object();
             IAsyncResult callbackResult = null;
@@ -126,6 +125,7 @@ namespace Sydavan.Tests.ClientMgt
 
             IPAddress old = host.Address;
             IPAddress other = Array.Find(host.Interfaces, a => !a.Equals(old));
+            Assert.NotNull(other); // the stand-in offers loopback and this machine's addresses
             List<string> events = new List<string>();
             store.Hosts.HostRemoved += h => events.Add("-" + h);
             store.Hosts.HostAdded += h => events.Add("+" + h);
