@@ -97,9 +97,8 @@ namespace Sydavan.Console
 			// 1920x1080 screen lands at (760, 390).
 			p.X = (workingArea.Width-p.Width)/2;
 			p.Y = (workingArea.Height-p.Height)/2;
-			// The combined style flags exceed int.MaxValue as unsigned, so unchecked keeps the bit
-			// pattern instead of failing the cast.
-			// The window is created hidden and shown by ShowWindow below: Mono cannot create a
+			// WS_POPUP exceeds int.MaxValue as unsigned, so unchecked keeps the bit pattern instead
+			// of failing the cast. The window is created hidden and shown by ShowWindow below: Mono cannot create a
 			// NativeWindow that is visible from the start.
 			p.Style = unchecked((int)(WindowStyles.WS_POPUP));
 			p.ExStyle = (int)(WindowStylesEx.WS_EX_TOPMOST);

@@ -60,7 +60,8 @@ static int load(void)
 	gdip_image_graphics = (int (*)(void *, void **))dlsym(gdip, "GdipGetImageGraphicsContext");
 	gdip_draw_image = (int (*)(void *, void *, int, int))dlsym(gdip, "GdipDrawImageI");
 	x_geometry = (int (*)(void *, unsigned long, unsigned long *, int *, int *, unsigned int *, unsigned int *, unsigned int *, unsigned int *))dlsym(x11, "XGetGeometry");
-	if (!x_open || !x_flush || !x_map_raised || !x_query_tree || !x_free || !x_destroy || !x_intern_atom || !x_send_event || !gdip_from_drawable || !gdip_delete)
+	if (!x_open || !x_flush || !x_map_raised || !x_query_tree || !x_free || !x_destroy || !x_intern_atom || !x_send_event || !gdip_from_drawable || !gdip_delete
+		|| !gdip_bitmap || !gdip_image_graphics || !gdip_draw_image || !x_geometry)
 		return 0;
 	display = x_open(NULL);
 	return display != NULL;
