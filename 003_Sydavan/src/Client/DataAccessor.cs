@@ -437,6 +437,7 @@ namespace Sydavan.Client
 		{
 			Check( ( StateServerResult )Call( s => s.Delete( _key.AppId, _key.ToByteArray( ), _lockId ) ) );
 			_isLocked = false;
+			SetCached( null, 0 );
 		}
 
 		/// <summary>
