@@ -13,12 +13,15 @@ namespace Sydavan.StateServer
     {
         /// <summary>The lock age CachedDataAccessor.LockTimeout reports; a read asking AbortTimedOutLocks breaks older locks.</summary>
         const int LockTimeoutSeconds = 90;
+        /// <summary>An event owner that has not polled for this long, a few of the client's 250 ms poll intervals, is gone.</summary>
+        static readonly TimeSpan OwnerTimeout = TimeSpan.FromSeconds(2);
 
         readonly object _sync = new object();
         readonly Dictionary<string, StoredObject> _objects = new Dictionary<string, StoredObject>();
         readonly Dictionary<string, uint> _appIds = new Dictionary<string, uint>();
         readonly Dictionary<uint, string> _eventOwners = new Dictionary<uint, string>();
         readonly Dictionary<string, List<ExpiryEvent>> _events = new Dictionary<string, List<ExpiryEvent>>();
+        readonly Dictionary<string, DateTime> _lastPolls = new Dictionary<string, DateTime>();
         TimeSpan _clockOffset;
         Timer _sweeper;
         long _version, _creates, _reads, _updates, _deletes;
@@ -82,7 +85,10 @@ namespace Sydavan.StateServer
         public void RegisterForEvents(uint appId, string owner)
         {
             lock (_sync)
+            {
                 _eventOwners[appId] = owner;
+                _lastPolls[owner] = DateTime.UtcNow;
+            }
         }
 
         /// <summary>Hands over the owner's events. Each object stays locked under the event's lock id and gets
@@ -91,6 +97,7 @@ namespace Sydavan.StateServer
         {
             lock (_sync)
             {
+                _lastPolls[owner] = DateTime.UtcNow;
                 List<ExpiryEvent> list;
                 if (!_events.TryGetValue(owner, out list))
                     return new ExpiryEvent[0];
@@ -125,8 +132,8 @@ namespace Sydavan.StateServer
             }
         }
 
-        /// <summary>Reads an object; an object locked by someone else reads as Locked. A peek ignores locks,
-        /// takes none and leaves the timeout alone.</summary>
+        /// <summary>Reads an object; an object locked by someone else reads as Locked, with the object as it is
+        /// for its metadata. A peek ignores locks, takes none and leaves the timeout alone.</summary>
         public DataStatus Read(uint appId, byte[] key, string lockId, bool takeLock, bool abortTimedOutLocks, bool peek, out StoredObject copy)
         {
             copy = null;
@@ -137,6 +144,7 @@ namespace Sydavan.StateServer
                     return DataStatus.NotFound;
                 if (abortTimedOutLocks && o.LockId != null && Now - o.LockTime > TimeSpan.FromSeconds(LockTimeoutSeconds))
                     o.LockId = null;
+                copy = o;
                 if (!peek && o.LockId != null && o.LockId != lockId)
                     return DataStatus.Locked;
                 if (takeLock && !peek)
@@ -147,7 +155,6 @@ namespace Sydavan.StateServer
                 if (!peek && (!o.IsAbsoluteTimeout || o.IsAbsoluteTimeoutOnRead))
                     o.Touched = Now;
                 _reads++;
-                copy = o;
                 return DataStatus.Success;
             }
         }
@@ -302,9 +309,37 @@ namespace Sydavan.StateServer
         void Sweep()
         {
             lock (_sync)
+            {
+                DropGoneOwners();
                 foreach (StoredObject o in new List<StoredObject>(_objects.Values))
                     if (_objects.ContainsKey(o.Id) && Due(o))
                         Expire(o, ExpiryReason.Timeout);
+            }
+        }
+
+        /// <summary>An owner silent for OwnerTimeout loses its apps, whose objects then expire as those of an app
+        /// with no owner; the objects of its pending events are removed.</summary>
+        void DropGoneOwners()
+        {
+            foreach (KeyValuePair<string, DateTime> poll in new List<KeyValuePair<string, DateTime>>(_lastPolls))
+            {
+                if (DateTime.UtcNow - poll.Value < OwnerTimeout)
+                    continue;
+                _lastPolls.Remove(poll.Key);
+                foreach (KeyValuePair<uint, string> app in new List<KeyValuePair<uint, string>>(_eventOwners))
+                    if (app.Value == poll.Key)
+                        _eventOwners.Remove(app.Key);
+                List<ExpiryEvent> list;
+                if (!_events.TryGetValue(poll.Key, out list))
+                    continue;
+                _events.Remove(poll.Key);
+                foreach (ExpiryEvent e in list)
+                {
+                    StoredObject o;
+                    if (_objects.TryGetValue(e.Key.Id, out o) && o.EventPending)
+                        Remove(o);
+                }
+            }
         }
 
         /// <summary>An object of an app with an event owner is locked and reported to it; any other is removed.</summary>

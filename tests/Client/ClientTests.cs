@@ -278,6 +278,26 @@ namespace Sydavan.Tests.Client
         }
 
         [Fact]
+        public void ExpiriesOfAGoneEventOwnerAreRemoved()
+        {
+            // Plays a process that registered the app for events and exited: the owner never polls.
+            uint id = Server.AppNameToId("ClientTests.GoneOwner");
+            Server.RegisterForEvents(id, Unique());
+            CachedDataAccessor pending = new CachedDataAccessor(Unique(), id);
+            CachedDataAccessor dependent = new CachedDataAccessor(Unique(), id);
+            CachedDataAccessor later = new CachedDataAccessor(Unique(), id);
+            AddFor(pending, "p", TimeSpan.FromSeconds(30), false);
+            AddFor(dependent, "d", TimeSpan.Zero, false, pending.Key);
+            AddFor(later, "l", TimeSpan.FromSeconds(90), false);
+            Server.AdvanceClock(TimeSpan.FromSeconds(31));
+            Assert.True(pending.ObjectExists());
+            WaitFor(() => !pending.ObjectExists());
+            Assert.False(dependent.ObjectExists());
+            Server.AdvanceClock(TimeSpan.FromSeconds(60));
+            Assert.False(later.ObjectExists());
+        }
+
+        [Fact]
         public void DeserializedCachingReturnsTheKeptCopy()
         {
             string key = Unique();
@@ -336,6 +356,7 @@ namespace Sydavan.Tests.Client
             owner.AcquireLock();
             CachedDataAccessor other = Impatient(key);
             Assert.True(other.ObjectExists());
+            Assert.Equal(TimeSpan.FromMinutes(10), other.RetrieveMetadata(false).TimeoutTimeSpan);
             Assert.Throws<CachedObjectLockedException>(() => other.Add("x", 10, true));
             Assert.Throws<CachedObjectLockedException>(() => other.Remove());
             owner.Remove();

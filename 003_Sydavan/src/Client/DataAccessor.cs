@@ -356,7 +356,7 @@ namespace Sydavan.Client
 		{
 			StoredObject o;
 			StateServerResult status = ReadCore( options, out o );
-			result = new ReadResult( status, o == null ? null : o.Data, null );
+			result = new ReadResult( status, status == StateServerResult.Success ? o.Data : null, null );
 			if( status != StateServerResult.Success )
 				return null;
 			bool useCache = ( options & ReadOptions.CachedObject ) != 0 && _allowCaching;
@@ -370,11 +370,16 @@ namespace Sydavan.Client
 			return obj;
 		}
 
+		/// <summary>
+		/// With ReturnNonNullIfLocked, an object locked by someone else gives Status Locked with its metadata.
+		/// </summary>
 		public ReadMetadataResult ReadMetadata( ReadOptions options )
 		{
 			StoredObject o;
 			StateServerResult status = ReadCore( options, out o );
-			return new ReadMetadataResult( status, status == StateServerResult.Success ? new ObjectMetadata( o ) : null );
+			bool filled = status == StateServerResult.Success
+				|| ( status == StateServerResult.Locked && ( options & ReadOptions.ReturnNonNullIfLocked ) != 0 );
+			return new ReadMetadataResult( status, filled ? new ObjectMetadata( o ) : null );
 		}
 
 		/// <summary>
