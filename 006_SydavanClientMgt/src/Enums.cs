@@ -1,7 +1,7 @@
 namespace Sydavan.ClientMgt
 {
 	/// <summary>
-	/// State of a StateServer host. The first name of each value is the one shown.
+	/// State of a StateServer host.
 	/// </summary>
 	public enum HostStatus
 	{
@@ -21,7 +21,6 @@ namespace Sydavan.ClientMgt
 
 	/// <summary>
 	/// State of the local store, of a remote store and of the remote-client configuration.
-	/// The first name of each value is the one shown.
 	/// </summary>
 	public enum StoreStatus
 	{

@@ -86,9 +86,16 @@ namespace Sydavan.ClientMgt
 		public bool LargeMultiProcLicensed { get { return _info.LargeMultiProcLicensed; } }
 		public bool GridComputingLicensed { get { return _info.GridComputingLicensed; } }
 
-		/// <summary>The service holds no licence key, so there is no date: NullDateException.</summary>
-		public DateTime MaintenanceExpirationDate { get { throw new NullDateException(StringResources.ERR_NULL_DATE); } }
-		public DateTime LicenseExpirationDate { get { throw new NullDateException(StringResources.ERR_NULL_DATE); } }
+		public DateTime MaintenanceExpirationDate { get { return Date(_info.MaintenanceExpirationDate); } }
+		public DateTime LicenseExpirationDate { get { return Date(_info.LicenseExpirationDate); } }
+
+		/// <summary>A date the service does not report gives NullDateException.</summary>
+		static DateTime Date(DateTime? date)
+		{
+			if (date == null)
+				throw new NullDateException(StringResources.ERR_NULL_DATE);
+			return date.Value;
+		}
 
 		public int ObjectCount { get { return _stats.ObjectCount; } }
 		public long ObjectMemoryKBytes { get { return _stats.ObjectMemoryKBytes; } }

@@ -55,6 +55,8 @@ namespace Sydavan.StateServer
         public IPAddress[] Interfaces;
         public bool IsLocal, Joined, GeoServerLicensed, ManagementPackLicensed, LargeMultiProcLicensed, GridComputingLicensed;
         public string LicensedVersion = string.Empty;
+        /// <summary>Null: no licence key, so no date.</summary>
+        public DateTime? MaintenanceExpirationDate, LicenseExpirationDate;
         public int MaxLicensedHost = 1, MaxLicensedRemCli, ObjectCount;
         public long ObjectBytes, CreateCount, ReadCount, UpdateCount, DeleteCount;
         public string ServerVersion;
