@@ -44,14 +44,14 @@ internal sealed class ItemComparer : IComparer
                 {
                     int intX = 0;
                     int intY = 0;
-                    // If parsing x fails, y is not parsed either, so both stay 0 and the items
-                    // compare equal. For example, "abc" against "5" gives 0.
+                    // Text that is not a number counts as 0 on its own side. For example, "abc"
+                    // against "5" gives -5.
                     try
                     {
                         if (x != null)
-                            intX = int.Parse(((ListViewItem)x).SubItems[col].Text);
+                            int.TryParse(((ListViewItem)x).SubItems[col].Text, out intX);
                         if (y != null)
-                            intY = int.Parse(((ListViewItem)y).SubItems[col].Text);
+                            int.TryParse(((ListViewItem)y).SubItems[col].Text, out intY);
 
                     }
                     catch
@@ -67,10 +67,10 @@ internal sealed class ItemComparer : IComparer
                     try
                     {
                         if (x != null)
-                            valX = decimal.Parse(((ListViewItem)x).SubItems[col].Text);
+                            decimal.TryParse(((ListViewItem)x).SubItems[col].Text, out valX);
 
                         if (y != null)
-                            valY = decimal.Parse(((ListViewItem)y).SubItems[col].Text);
+                            decimal.TryParse(((ListViewItem)y).SubItems[col].Text, out valY);
 
                     }
                     catch
@@ -95,19 +95,19 @@ internal sealed class ItemComparer : IComparer
                     try
                     {
                         if (x != null)
-                            valX = (TimeSpan)((ListViewItem)x).SubItems[col].Tag;
+                            valX = ((ListViewItem)x).SubItems[col].Tag as TimeSpan? ?? TimeSpan.MinValue;
                         if (y != null)
-                            valY = (TimeSpan)((ListViewItem)y).SubItems[col].Tag;
+                            valY = ((ListViewItem)y).SubItems[col].Tag as TimeSpan? ?? TimeSpan.MinValue;
 
                     }
                     catch
                     {
                     }
 
-                    TimeSpan resDat = valX - valY;
-                    if (resDat > TimeSpan.Zero)
+                    // Compared, not subtracted: a span less MinValue overflows.
+                    if (valX > valY)
                         result = 1;
-                    else if (resDat < TimeSpan.Zero)
+                    else if (valX < valY)
                         result = -1;
                     else
                         result = 0;

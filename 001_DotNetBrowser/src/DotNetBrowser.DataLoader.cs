@@ -105,6 +105,7 @@ public sealed class SessionStateViewer : ItemPanelBase {
     public void ResetHexViewer() {
         if (this.byteViewer != null) {
             this.hexDumpPage.Controls.Remove((Control) this.byteViewer);
+            this.byteViewer.Dispose();
             this.byteViewer = (ByteViewer) null;
         }
         this.byteViewer = new ByteViewer();
@@ -133,7 +134,7 @@ public sealed class SessionStateViewer : ItemPanelBase {
                 stateItemCollection = new SessionStateItemCollection();
             if (hasStaticObjects)
                 HttpStaticObjectsCollection.Deserialize(binaryReader);
-            if ((int) binaryReader.ReadByte() != 237)
+            if ((int) binaryReader.ReadByte() != 255)
                 throw new ApplicationException(ResourceStrings.Lookup(1170717974));
             return stateItemCollection;
         } catch {

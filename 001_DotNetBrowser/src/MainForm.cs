@@ -128,6 +128,9 @@ public sealed partial class MainForm : Form
                 try
                 {
                     Assembly assembly = Assembly.LoadFrom(fileName);
+                    // An entry only flagged for removal gives way to the one added again.
+                    if (HostForm.GetUserAssemblies().ContainsKey(assembly.FullName) && HostForm.GetUserAssemblies()[assembly.FullName].IsMarkedForRemoval())
+                        HostForm.GetUserAssemblies().Remove(assembly.FullName);
                     HostForm.GetUserAssemblies().Add(assembly.FullName, new UserAssembly(assembly, fileName, false));
                 }
                 catch (BadImageFormatException)

@@ -27,6 +27,7 @@ public sealed class ObjectTreeListControl : System.Windows.Forms.UserControl {
 	private System.Windows.Forms.ToolStripMenuItem copyDataToolStripMenuItem;
 	private System.Windows.Forms.ImageList ail;
 	private DevExpress.XtraTreeList.Nodes.TreeListNode _focusedNode;
+	private Font _italicFont;
 
 	public ObjectTreeListControl() {
 		InitializeComponent();
@@ -46,6 +47,9 @@ public sealed class ObjectTreeListControl : System.Windows.Forms.UserControl {
 	protected override void Dispose(bool disposing) {
 		if (disposing && components != null) {
 			components.Dispose();
+		}
+		if (disposing && _italicFont != null) {
+			_italicFont.Dispose();
 		}
 		base.Dispose(disposing);
 	}
@@ -412,14 +416,17 @@ public sealed class ObjectTreeListControl : System.Windows.Forms.UserControl {
 	/// </summary>
 	private void TL_BeforeExpand(object sender, BeforeExpandEventArgs e) {
 		this.tl.BeginUnboundLoad();
-		foreach (TreeListNode n in e.Node.Nodes) {
-			// Only nodes without children and with a Tag are filled in, so expanding the same node
-			// again does not add duplicate children.
-			if (n.Nodes.Count == 0 && n.Tag != null) {
-				this.CreateChildNodes(n, false);
+		try {
+			foreach (TreeListNode n in e.Node.Nodes) {
+				// Only nodes without children and with a Tag are filled in, so expanding the same node
+				// again does not add duplicate children.
+				if (n.Nodes.Count == 0 && n.Tag != null) {
+					this.CreateChildNodes(n, false);
+				}
 			}
+		} finally {
+			this.tl.EndUnboundLoad();
 		}
-		this.tl.EndUnboundLoad();
 	}
 	#endregion
 
@@ -454,9 +461,12 @@ public sealed class ObjectTreeListControl : System.Windows.Forms.UserControl {
 			return;
 		}
 
-		// null values are drawn in italics.
+		// null values are drawn in italics, with one font made on first use.
 		if (e.Node[1].ToString() == "null") {
-			e.Appearance.Font = new Font(e.Appearance.Font, FontStyle.Italic);
+			if (_italicFont == null) {
+				_italicFont = new Font(e.Appearance.Font, FontStyle.Italic);
+			}
+			e.Appearance.Font = _italicFont;
 		}
 	}
 }

@@ -168,6 +168,7 @@ public sealed class RootNode : IStateItem
 
                 //后台线程执行完 关闭进度条
                 m_pgdlg.Close();
+                m_pgdlg.Dispose();
                 m_pgdlg = null;
 
                 m_SimpleView.BeginUpdate();
@@ -176,9 +177,13 @@ public sealed class RootNode : IStateItem
                 m_SimpleView.SelectedNode = this;
                 m_SimpleView.EndUpdate();
 
-                // After a cancel, the partly built tree is still attached and shown before the
-                // message.
-                if (args.Cancelled)
+                // After a failed walk or a cancel, the partly built tree is still attached and shown
+                // before the message.
+                if (args.Error != null)
+                {
+                    MessageBox.Show((IWin32Window)m_SimpleNodeController, args.Error.Message, Strings.GetString11(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+                else if (args.Cancelled)
                 {
                     MessageBox.Show((IWin32Window)m_SimpleNodeController, Strings.GetString8(), Strings.GetString6(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
@@ -214,8 +219,8 @@ public sealed class RootNode : IStateItem
             m_pgdlg = new ProgressDialog(Strings.GetString9(), Strings.GetString10());
 
             // The dialog is shown only for more than 500 keys. With 500 or fewer there is no
-            // dialog and no way to cancel, but the completion handler still calls Close on the
-            // unshown dialog.
+            // dialog and no way to cancel, but the completion handler still closes and disposes
+            // the unshown dialog.
             if (((StateServerKeyList)allobjs).Count > 500)
             {
                 DialogResult dialogRes = m_pgdlg.ShowDialog(m_SimpleView.FindForm());

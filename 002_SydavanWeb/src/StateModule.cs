@@ -353,6 +353,8 @@ namespace Sydavan.Web {
         sessionWithLock = (StateModule)(activeSessions[sessionID]);
 
         while (sessionWithLock != null && sessionWithLock != this) {
+          // Set once the table lock is given up, so that the finally retakes only what was released.
+          bool tableLockReleased = false;
           try {
             // Lock the module holding the session so that we can wait
             // for it to pulse us when it releases the session.
@@ -374,11 +376,13 @@ namespace Sydavan.Web {
                 // The continue runs the finally, which retakes the table lock. With
                 // sessionWithLock null, the loop then ends and this module claims the entry.
                 Monitor.Exit(activeSessions.SyncRoot);
+                tableLockReleased = true;
                 continue;
               }
               sessionWithLock.otherThreadsWaiting = true;
               // Release the session table lock while we wait.
               Monitor.Exit(activeSessions.SyncRoot);
+              tableLockReleased = true;
 
               // And save debug info for logging.
               sessionOfSessionWithLock = sessionWithLock.session.SessionID;
@@ -413,7 +417,9 @@ namespace Sydavan.Web {
             }
             throw;
           } finally {
-            Monitor.Enter(activeSessions.SyncRoot);
+            if (tableLockReleased) {
+              Monitor.Enter(activeSessions.SyncRoot);
+            }
           }
 
           sessionWithLock = (StateModule)(activeSessions[sessionID]);

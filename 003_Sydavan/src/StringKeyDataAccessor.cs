@@ -116,11 +116,13 @@ namespace Sydavan
 				// same bytes on every client. Changing the encoding would make existing cached
 				// objects unreachable, because their hashes would no longer match.
 				byte[] data = Encoding.Unicode.GetBytes( key );
-				MD5 md5 = new MD5CryptoServiceProvider();
-				// MD5 always returns 16 bytes, whatever the key length, so an empty string still
-				// produces a full 16-byte hash. Distinct strings could in principle share a hash,
-				// but the original text is passed to the key alongside it.
-				return md5.ComputeHash( data );
+				using( MD5 md5 = new MD5CryptoServiceProvider() )
+				{
+					// MD5 always returns 16 bytes, whatever the key length, so an empty string still
+					// produces a full 16-byte hash. Distinct strings could in principle share a hash,
+					// but the original text is passed to the key alongside it.
+					return md5.ComputeHash( data );
+				}
 			}
 		}
 	}

@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Web.SessionState;
 using System.Windows.Forms;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
@@ -141,6 +143,14 @@ namespace Sydavan.Tests.Browser
                 Field<Button>(dialog, "buttonClose").PerformClick();
                 Assert.False(toggle.Checked);
             }
+
+            // A time-span column where one row has no span sorts that row first, either way round.
+            ListView spans = new ListView();
+            spans.Columns.Add(new ColumnHeader { Tag = "TimespanSort" });
+            ListViewItem span = new ListViewItem("a"), none = new ListViewItem("b");
+            span.SubItems[0].Tag = TimeSpan.FromMinutes(5);
+            IComparer comparer = (IComparer)Activator.CreateInstance(typeof(HostForm).Assembly.GetType("ItemComparer"), 0, SortOrder.Ascending, spans);
+            Assert.Equal(new[] { 1, -1 }, new[] { comparer.Compare(span, none), comparer.Compare(none, span) });
         }
 
         [Fact]
@@ -217,6 +227,24 @@ namespace Sydavan.Tests.Browser
                 inspector.SetRootObject(new Sample());
                 TreeNode root = Field<TreeView>(inspector, "treeView1").Nodes[0];
                 Assert.Equal(new[] { "Title (System.String): \"a\nb\"" }, root.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            }
+            // A session item's bytes (timeout, flags, items, 0xFF end marker) read back as its items. The
+            // viewer's constructor needs hidden strings; the reader uses none of its fields.
+            {
+                object viewer = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(SessionStateViewer));
+                GC.SuppressFinalize(viewer);
+                MemoryStream bytes = new MemoryStream();
+                BinaryWriter writer = new BinaryWriter(bytes);
+                SessionStateItemCollection items = new SessionStateItemCollection();
+                items["user"] = "ann";
+                writer.Write(20);
+                writer.Write(true);
+                writer.Write(false);
+                items.Serialize(writer);
+                writer.Write((byte)0xFF);
+                bytes.Position = 0;
+                object read = typeof(SessionStateViewer).GetMethod("ReadSessionItems", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { bytes });
+                Assert.Equal("ann", ((SessionStateItemCollection)read)["user"]);
             }
         }
     }

@@ -151,10 +151,16 @@ namespace DotNetBrowser
         {
             Config newConfig = new Config();
             
-            // Nothing is caught here, so a failing delete propagates to the caller.
-            newConfig.IsoFile.DeleteFile(IsoFilename);
-
-            newConfig.CloseIsoStorage();
+            // Nothing is caught here, so a failing delete propagates to the caller once the
+            // store is closed.
+            try
+            {
+                newConfig.IsoFile.DeleteFile(IsoFilename);
+            }
+            finally
+            {
+                newConfig.CloseIsoStorage();
+            }
         }
 
         /// <summary>
