@@ -33,15 +33,17 @@ namespace Sydavan.Console
         /// </summary>
         public static void StartService()
         {
-            ServiceController serviceCtrl = new ServiceController("AldaTor StateServer");
-            if (serviceCtrl.Status != ServiceControllerStatus.Running)
+            using (ServiceController serviceCtrl = new ServiceController("AldaTor StateServer"))
             {
-                try
+                if (serviceCtrl.Status != ServiceControllerStatus.Running)
                 {
-                    serviceCtrl.Start();
-                    serviceCtrl.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, 15));
+                    try
+                    {
+                        serviceCtrl.Start();
+                        serviceCtrl.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, 15));
+                    }
+                    catch (Exception) { };
                 }
-                catch (Exception) { };
             }
         }
 	}

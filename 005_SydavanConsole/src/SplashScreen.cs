@@ -157,8 +157,8 @@ namespace Sydavan.Console
 
 			try
 			{
-				Graphics g = Graphics.FromHdc(hdc);
-				g.DrawImage(image, 0, 0, image.Width, image.Height);
+				using (Graphics g = Graphics.FromHdc(hdc))
+					g.DrawImage(image, 0, 0, image.Width, image.Height);
 			}
 			finally
 			{

@@ -208,8 +208,8 @@ namespace Sydavan.Console
             this.spinMaxFileSize.Enabled = false;
             this.spinMaxFileSize.Location = new System.Drawing.Point(118, 54);
             this.spinMaxFileSize.Maximum = new decimal(new int[] {
-            0,
             4096,
+            0,
             0,
             0});
             this.spinMaxFileSize.Minimum = new decimal(new int[] {

@@ -837,6 +837,7 @@ namespace Sydavan.Console
 				store.LocalHostAvailabilityChanged -= 
 					new LocalHostAvailabilityChangedHandler(store_LocalHostAvailabilityChanged);
 				store.BackRest.BackRestChanged -= new BackRestChangedEventHandler(BackRest_BackRestChanged);
+				store.BackRest.BackRestComplete -= new BackRestCompleteEventHandler(BackRest_BackRestComplete);
 			}
 
 			if (_localStoreNode != null) 
@@ -1028,6 +1029,12 @@ namespace Sydavan.Console
 
 		private void AutoRefreshRightPane()
 		{
+			// The timer calls this on a pool thread; the panel's tab is read and refreshed on the UI thread.
+			if (InvokeRequired)
+			{
+				Invoke(new MethodInvoker(AutoRefreshRightPane));
+				return;
+			}
 			DetailTab tab = this.DetailTab;
 			if ( tab != null ) 
 			{
@@ -1066,7 +1073,8 @@ namespace Sydavan.Console
 			}
 			else
 			{
-				if( mnuAutoRefresh.Checked )
+				// A timer that still runs is kept, not replaced.
+				if( mnuAutoRefresh.Checked && timer == null )
 				{
 					timer = new System.Threading.Timer(new TimerCallback(this.OnTimerTick),
 						null, new TimeSpan(0, 0, REFRESH_INTERVAL), new TimeSpan(0, 0, REFRESH_INTERVAL));

@@ -190,6 +190,16 @@ namespace Sydavan.Tests.Console
                     Assert.Equal(Res(bad[2]), app.Answer());
                 }
 
+                // The subnet mask requires each of its fields at once: an emptied one cannot be left.
+                System.ComponentModel.CancelEventArgs leave = new System.ComponentModel.CancelEventArgs();
+                app.Do(() =>
+                {
+                    TextBox field = Field<TextBox>(Field<IPAddressBox>(pane, "ipSubnetMask"), "txtA");
+                    field.Text = "";
+                    typeof(Control).GetMethod("OnValidating", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(field, new object[] { leave });
+                });
+                Assert.True(leave.Cancel);
+
                 app.Click(pane, "btnRefreshConfig");
                 app.Do(() => Field<IPAddressBox>(pane, "ipSubnetMask").Text = "255.255.0.0");
                 _fixture.Server.Service.JoinHost(host.Address);
@@ -314,6 +324,12 @@ namespace Sydavan.Tests.Console
                 using (System.IO.File.OpenWrite(fifo)) { }
                 Assert.Contains("cancelled", app.Answer());
                 app.Until(() => app.Get(() => Text(pane, "lblBackRestStatusVal")) == "Inactive", "restore to end");
+
+                // A disposed detail is no longer called by its store's hosts.
+                IHost local = null;
+                app.Do(() => { foreach (IHost h in Field<IStore>(pane, "_store").Hosts) local = h; pane.Dispose(); });
+                Delegate handlers = Field<Delegate>(local, "HostStatisticsChanged");
+                Assert.DoesNotContain(pane, handlers == null ? new object[0] : Array.ConvertAll(handlers.GetInvocationList(), d => d.Target));
             }
         }
 
@@ -454,10 +470,20 @@ namespace Sydavan.Tests.Console
                         RemoteClientDetail pane = Assert.IsType<RemoteClientDetail>(app.Pane);
                         Assert.Equal("Not configured", app.Get(() => Text(pane, "lblStatusVal")));
 
+                        // After Clear, a missing management port is reported, not an internal error.
+                        string mgtPort = app.Get(() => Field<TextBox>(pane, "txtMgtPort").Text);
+                        app.Click(pane, "btnClear");
                         app.Do(() =>
                         {
                             Field<IPAddressBox>(pane, "ipGateway").Text = "127.0.0.1";
-                            Field<IPPortTextBox>(pane, "txtSvrPort").Text = Field<TextBox>(pane, "txtMgtPort").Text;
+                            Field<IPPortTextBox>(pane, "txtSvrPort").Text = client.Port.ToString();
+                        });
+                        app.Click(pane, "btnAdd");
+                        Assert.Equal(Res("ERR_INVALID_PORT"), app.Answer());
+                        app.Do(() =>
+                        {
+                            Field<TextBox>(pane, "txtMgtPort").Text = mgtPort;
+                            Field<IPPortTextBox>(pane, "txtSvrPort").Text = mgtPort;
                         });
                         app.Click(pane, "btnAdd");
                         Assert.Equal(Res("ERR_PORTS_MUST_BE_DIFFERENT"), app.Answer());

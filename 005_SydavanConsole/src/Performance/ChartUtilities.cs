@@ -75,11 +75,12 @@ namespace Sydavan.Console.Performance
             //display a legend
             foreach (KeyValuePair<string, DataSeriesConfig> kvPair in seriesConfig)
             {
-                // A new pen is made for each series on every paint.
+                // A new pen is made for each series on every paint, and released once drawn.
                 aPen = new Pen(kvPair.Value.LineColor, DataSeriesConfig.PenThickness);
 
                 aPoint = kvPair.Value.DisplayControl.Location;
                 g.DrawLine(aPen, aPoint.X - 25, aPoint.Y + 7, aPoint.X, aPoint.Y + 7);
+                aPen.Dispose();
             }
         }
 

@@ -89,6 +89,7 @@ namespace Sydavan.Console.TreeNodes
 			//Expand the remote stores
 			this.Expand();
 			remStore.RemoteStoreStatusChanged += new RemoteStoreChangedEventHandler(this.remoteStore_RemoteStoreStatusChanged);
+			remoteStore_RemoteStoreStatusChanged(null);
 		}
 
 		private void RemStores_StoreRemoved(IRemoteStore remStore)
@@ -100,12 +101,14 @@ namespace Sydavan.Console.TreeNodes
 				if (node.RemoteStore == remStore)
 				{
 					node.RemoveRemoteStore();
+					node.Dispose();
 					break;
 				}
 			}
 			// A new delegate still unsubscribes, since delegates compare equal by target and
 			// method.
 			remStore.RemoteStoreStatusChanged -= new RemoteStoreChangedEventHandler(this.remoteStore_RemoteStoreStatusChanged);
+			remoteStore_RemoteStoreStatusChanged(null);
 		}
 
 		public IRemoteStoreCollection RemoteStores
@@ -170,6 +173,7 @@ namespace Sydavan.Console.TreeNodes
 
 					foreach (RemoteStoreNode node in this.Nodes)
 					{
+						node.RemoteStore.RemoteStoreStatusChanged -= new RemoteStoreChangedEventHandler(this.remoteStore_RemoteStoreStatusChanged);
 						node.Dispose();
 					}
 				}

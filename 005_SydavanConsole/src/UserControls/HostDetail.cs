@@ -1431,6 +1431,7 @@ namespace Sydavan.Console.UserControls
 
 		protected override void OnCreateControl()
 		{
+			base.OnCreateControl();
 			// These subscriptions are undone both when the handle is destroyed and on Dispose.
 			// Removing a delegate that is not subscribed does nothing, so the second removal is
 			// harmless.
@@ -2275,14 +2276,13 @@ namespace Sydavan.Console.UserControls
 							break;
 
 						case BadParameterErrorValues.MulticastIPAllZero:
-							msg = StringResources.ERR_INVALID_SUBNET;
-							ipSubnetMask.Focus();
+							msg = StringResources.ERR_DISCOVERY_IP_ALL_ZEROS;
+							ipMulticastAddress.Focus();
 							break;
 
 						case BadParameterErrorValues.GatewayIP:
 							msg = exc.Message;
-							txtGwPort.Focus();
-							txtGwPort.SelectAll();
+							ipGatewayAddress.Focus();
 							break;
 
 						case BadParameterErrorValues.GatewayPort:

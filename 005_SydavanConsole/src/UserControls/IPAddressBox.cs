@@ -303,7 +303,7 @@ namespace Sydavan.Console.UserControls
 					return;
 				}
 
-				bool is_match = Regex.IsMatch(value, @"\d{1,3}(\.\d{1,3}){3}"); /* 'optional whitespace' might be nice but is probably unecessary */
+				bool is_match = Regex.IsMatch(value, @"^\d{1,3}(\.\d{1,3}){3}$"); /* 'optional whitespace' might be nice but is probably unecessary */
 
 				if ( is_match )
 				{
@@ -442,6 +442,8 @@ namespace Sydavan.Console.UserControls
 			set
 			{
 				this._forceImmediateValidation = value;
+				txtA.ForceImmediateValidation = txtB.ForceImmediateValidation = value;
+				txtC.ForceImmediateValidation = txtD.ForceImmediateValidation = value;
 			}
 		}
 

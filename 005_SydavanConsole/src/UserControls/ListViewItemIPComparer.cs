@@ -84,7 +84,7 @@ namespace Sydavan.Console.UserControls
 		}
 
 		/// <summary>
-		/// Empty or unparseable text counts as 0. A failure in s1 leaves s2 at 0 as well.
+		/// Empty or unparseable text counts as 0, each side on its own.
 		/// </summary>
 		private int IntComparer(string s1,string s2)
 		{
@@ -94,11 +94,11 @@ namespace Sydavan.Console.UserControls
 			{
 				if( s1!=null && s1.Length>0 )
 				{
-					i1 = Int32.Parse(s1);
+					Int32.TryParse(s1, out i1);
 				}
 				if( s2!=null && s2.Length>0 )
 				{
-					i2 = Int32.Parse(s2);
+					Int32.TryParse(s2, out i2);
 				}
 			}
 			catch

@@ -338,6 +338,7 @@ namespace Sydavan.Console.UserControls
 
         protected override void OnCreateControl()
         {
+            base.OnCreateControl();
             // Attached when the control is created and detached in OnHandleDestroyed, so events
             // reach the tab only while it has a window.
             _remClientConfig.RemoteStoreStatusChanged += new RemoteStoreChangedEventHandler(Refresh);
@@ -463,8 +464,17 @@ namespace Sydavan.Console.UserControls
                         return;
                     }
 
-                    // The management port is parsed before anything is added, so text that is not
-                    // a number stops here before the gateway list changes.
+                    else if (!txtMgtPort.IsValid)
+                    {
+                        MessageBox.Show(StringResources.ERR_INVALID_PORT, StringResources.MAIN_WINDOW_TITLE, 
+                                            MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+
+                        txtMgtPort.Focus();
+                        txtMgtPort.SelectAll();
+                        return;
+                    }
+
+                    // The management port is parsed before anything is added; it was checked above.
                     mgtPort = Int32.Parse(txtMgtPort.Text);
 
 

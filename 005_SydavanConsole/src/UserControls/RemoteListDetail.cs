@@ -60,6 +60,7 @@ namespace Sydavan.Console.UserControls
 		/// </summary>
 		protected override void OnCreateControl()
 		{
+			base.OnCreateControl();
 			_remStoreColl.RemoteStoreAdded += 
 				new RemoteStoreChangedEventHandler(remStoreColl_RemoteStoreAdded);
 			_remStoreColl.RemoteStoreRemoved +=
@@ -83,6 +84,11 @@ namespace Sydavan.Console.UserControls
 				new RemoteStoreChangedEventHandler(remStoreColl_RemoteStoreAdded);
 			_remStoreColl.RemoteStoreRemoved -=
 				new RemoteStoreChangedEventHandler(remStoreColl_RemoteStoreRemoved);
+			foreach( IRemoteStore rs in _remStoreColl )
+			{
+				rs.RemoteStoreStatisticsChanged -= new RemoteStoreChangedEventHandler(remoteStore_RemoteStoreStatisticsChanged);
+				rs.RemoteStoreStatusChanged -= new RemoteStoreChangedEventHandler(remoteStore_RemoteStoreStatusChanged);
+			}
 			
 			base.OnHandleDestroyed (e);
 		}
@@ -98,12 +104,16 @@ namespace Sydavan.Console.UserControls
 				{
 					components.Dispose();
 				}
-				// Handlers on the individual stores are not detached here; only removal of a store
-				// detaches them.
+				// The handlers on the individual stores are detached here as well.
 				_remStoreColl.RemoteStoreAdded -= 
 					new RemoteStoreChangedEventHandler(remStoreColl_RemoteStoreAdded);
 				_remStoreColl.RemoteStoreRemoved -=
 					new RemoteStoreChangedEventHandler(remStoreColl_RemoteStoreRemoved);		
+				foreach( IRemoteStore rs in _remStoreColl )
+				{
+					rs.RemoteStoreStatisticsChanged -= new RemoteStoreChangedEventHandler(remoteStore_RemoteStoreStatisticsChanged);
+					rs.RemoteStoreStatusChanged -= new RemoteStoreChangedEventHandler(remoteStore_RemoteStoreStatusChanged);
+				}
 			}
 			base.Dispose( disposing );
 		}

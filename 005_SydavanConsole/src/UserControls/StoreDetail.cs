@@ -127,6 +127,7 @@ namespace Sydavan.Console.UserControls
         /// </summary>
         protected override void OnCreateControl()
         {
+            base.OnCreateControl();
             _store.StoreStatusChanged += new StoreChangedEventHandler(store_StoreStatusChanged);
             _store.StoreStatisticsChanged += new StoreChangedEventHandler(store_StoreStatisticsChanged);
 
@@ -156,6 +157,8 @@ namespace Sydavan.Console.UserControls
             _store.Hosts.HostAdded -= new HostChangedEventHandler(Hosts_HostAdded);
             _store.Hosts.HostRemoved -= new HostChangedEventHandler(Hosts_HostRemoved);
             _store.BackRest.BackRestChanged -= new BackRestChangedEventHandler(backRest_BackRestChanged);
+            foreach (IHost host in _store.Hosts)
+                host.HostStatisticsChanged -= new HostChangedEventHandler(host_HostStatisticsChanged);
 
             base.OnHandleDestroyed(e);
         }
@@ -176,6 +179,8 @@ namespace Sydavan.Console.UserControls
                 _store.Hosts.HostRemoved -= new HostChangedEventHandler(Hosts_HostRemoved);
 
                 _store.BackRest.BackRestChanged -= new BackRestChangedEventHandler(backRest_BackRestChanged);
+                foreach (IHost host in _store.Hosts)
+                    host.HostStatisticsChanged -= new HostChangedEventHandler(host_HostStatisticsChanged);
             }
             base.Dispose(disposing);
         }
@@ -1261,14 +1266,14 @@ namespace Sydavan.Console.UserControls
             item.SubItems.Add(host.DeletesPerSecond.ToString());
 
             lvHosts.Items.Add(item);
-            // The subscription is made per host and never removed here, including when the host is
-            // removed from the list; a later statistics event for that host finds no row and
-            // returns.
+            // The subscription is made per host; it is removed with the host, and from every host
+            // when the handle goes away or the control is disposed.
             host.HostStatisticsChanged += new HostChangedEventHandler(host_HostStatisticsChanged);
         }
 
         private void Hosts_HostRemoved(IHost host)
         {
+            host.HostStatisticsChanged -= new HostChangedEventHandler(host_HostStatisticsChanged);
             ListViewItem item = FindListViewItem(host);
             if (item == null)
             {
@@ -1494,14 +1499,14 @@ namespace Sydavan.Console.UserControls
                 appNames = new StringCollection();
             }
 
-            frmBackup dlg = new frmBackup(_store.BackRest, appNames);
-            dlg.ShowDialog();
+            using (frmBackup dlg = new frmBackup(_store.BackRest, appNames))
+                dlg.ShowDialog();
         }
 
         private void btnRestore_Click(object sender, EventArgs e)
         {
-            frmRestore dlg = new frmRestore(_store.BackRest);
-            dlg.ShowDialog();
+            using (frmRestore dlg = new frmRestore(_store.BackRest))
+                dlg.ShowDialog();
         }
 
         private void btnCancelBackRest_Click(object sender, EventArgs e)

@@ -68,6 +68,7 @@ namespace Sydavan.Console.UserControls
 		#region Control Lifetime
 		protected override void OnCreateControl()
 		{
+			base.OnCreateControl();
 			// Handlers are attached here rather than in the constructor, so they are bound only
 			// once the control is created. Both events go to Refresh, which updates status and
 			// statistics together.
