@@ -39,7 +39,7 @@ namespace Sydavan.Console.TreeNodes
 				RemStores_StoreAdded(store);
 			}
 
-			// Sets the initial icon only after every existing store has its node.
+			// Sets the initial icon, also when there is no remote store to add.
 			remoteStore_RemoteStoreStatusChanged(null);
 
 			_localStore.StoreStatusChanged += new StoreChangedEventHandler(LocalStore_StoreStatusChanged);
