@@ -545,7 +545,7 @@ namespace Sydavan.Web {
                 false);
             } catch (StateServerException sse) {
               // Another request created the session first; retry as an update.
-              if (((StateServerResult)(sse.StatusCode)) == StateServerResult.CollisionWhileObjectPending) {
+              if (sse.StatusCode == StateServerResult.CollisionWhileObjectPending) {
                 // The retry runs Release once more as an Update. isNewSession is now false, so it
                 // cannot re-enter this branch.
                 isNewSession = false;
