@@ -69,7 +69,7 @@ namespace Sydavan.Web {
     private bool isHandlerReadOnly = false;
     private bool timedOut = false;
     private bool okToClearSessionOnRelease = true;
-    private RaiseOnStartDelegate HttpSessionState_RaiseOnStart = null;
+    private RaiseOnStartDelegate SessionStateModule_RaiseOnStart = null;
     /// <summary>
     /// Guarded by this instance's monitor. Set by a waiting request so that ReleaseContext knows to
     /// pulse.
@@ -197,12 +197,12 @@ namespace Sydavan.Web {
       // through it. Init fails otherwise.
       for (int i = 0; i < httpApp.Modules.Count; i++) {
         if (httpApp.Modules[i].GetType() == sessionModuleType) {
-          HttpSessionState_RaiseOnStart = (RaiseOnStartDelegate)Delegate.CreateDelegate(
+          SessionStateModule_RaiseOnStart = (RaiseOnStartDelegate)Delegate.CreateDelegate(
             typeof(RaiseOnStartDelegate), httpApp.Modules[i], "RaiseOnStart");
           break;
         }
       }
-      if (HttpSessionState_RaiseOnStart == null) {
+      if (SessionStateModule_RaiseOnStart == null) {
         throw new InvalidOperationException("Unable to identify SessionStateModule in HttpApplication's module list");
       }
 
@@ -457,7 +457,7 @@ namespace Sydavan.Web {
             // Release the session lock while raising the OnStart event.
             Monitor.Exit(session.SyncRoot);
             try {
-              HttpSessionState_RaiseOnStart(EventArgs.Empty);
+              SessionStateModule_RaiseOnStart(EventArgs.Empty);
             } finally {
               Monitor.Enter(session.SyncRoot);
             }
