@@ -25,8 +25,7 @@ namespace Sydavan.ClientMgt
 		[return: MarshalAs(UnmanagedType.U1)]
 		internal virtual bool IsEquivalentRequest(object workItem)
 		{
-			bool isEqual = false;
-			return isEqual;
+			return false;
 		}
 
 		/// <summary>
@@ -35,8 +34,7 @@ namespace Sydavan.ClientMgt
 		/// </summary>
 		internal virtual int GetRequestHashCode()
 		{
-			int hashCode = 0;
-			return hashCode;
+			return 0;
 		}
 
 		/// <summary>
@@ -52,8 +50,7 @@ namespace Sydavan.ClientMgt
 
 		internal WorkItem NextEquivalentWorkItem()
 		{
-			WorkItem temp = this.linkedWorkItem;
-			return temp;
+			return this.linkedWorkItem;
 		}
 
 		public MgtiAsyncResult AsyncResult
