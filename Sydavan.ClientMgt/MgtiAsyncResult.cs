@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using System.Threading;
 
 namespace Sydavan.ClientMgt
@@ -73,7 +72,7 @@ namespace Sydavan.ClientMgt
 		/// When created already signaled no event is allocated at all, since every wait will return
 		/// immediately.
 		/// </summary>
-		public OneShotManualResetEvent([MarshalAs(UnmanagedType.U1)] bool isInitiallySignaled)
+		public OneShotManualResetEvent(bool isInitiallySignaled)
 		{
 			if (isInitiallySignaled)
 			{
@@ -89,7 +88,6 @@ namespace Sydavan.ClientMgt
 			}
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public bool Set()
 		{
 			lock (this)
@@ -116,8 +114,7 @@ namespace Sydavan.ClientMgt
 			return true;
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
-		public override bool WaitOne(TimeSpan timeout, [MarshalAs(UnmanagedType.U1)] bool exitContext)
+		public override bool WaitOne(TimeSpan timeout, bool exitContext)
 		{
 			// Returning true here means the signal has already happened; waiting on the event is
 			// skipped so a closed event is never touched.
@@ -138,8 +135,7 @@ namespace Sydavan.ClientMgt
 			}
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
-		public override bool WaitOne(Int32 millisecondsTimeout, [MarshalAs(UnmanagedType.U1)] bool exitContext)
+		public override bool WaitOne(Int32 millisecondsTimeout, bool exitContext)
 		{
 			if (MustWait() == false)
 			{
@@ -156,7 +152,6 @@ namespace Sydavan.ClientMgt
 			}
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public override bool WaitOne()
 		{
 			if (MustWait() == false)
@@ -244,7 +239,6 @@ namespace Sydavan.ClientMgt
 
 		public virtual bool CompletedSynchronously
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this._completedSynchronously;
@@ -253,7 +247,6 @@ namespace Sydavan.ClientMgt
 
 		public virtual bool IsCompleted
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
 				return this._isCompleted;

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace Sydavan.ClientMgt
 {
@@ -22,7 +21,6 @@ namespace Sydavan.ClientMgt
 			linkedWorkItem = null;
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		internal virtual bool IsEquivalentRequest(object workItem)
 		{
 			return false;
