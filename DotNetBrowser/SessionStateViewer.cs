@@ -87,7 +87,7 @@ public sealed class SessionStateViewer : ItemPanelBase {
                 this.contentsBox.Text = recoveredText;
                 this.infoPanel.statusValue.Text = ResourceStrings.Lookup(1170717260);
             } else {
-                if (Program.IsLaunchSuppressed())
+                if (Program.IsDebugMode())
                     this.contentsBox.Text = ResourceStrings.Lookup(1170717233) + ex.ToString();
                 else
                     this.contentsBox.Text = ResourceStrings.Lookup(1170717190) + ex.Message;
