@@ -39,9 +39,9 @@ internal static class DisplayOptions
 
         bool hostPropertyRes = false;
 
-        Sydavan.ClientMgt.IStore st = root.LocalStore;
-        Sydavan.ClientMgt.IHostCollection hs = st.Hosts;
-        hs.Refresh();
+        Sydavan.ClientMgt.IStore store = root.LocalStore;
+        Sydavan.ClientMgt.IHostCollection hosts = store.Hosts;
+        hosts.Refresh();
 
 
         // Without a remote config only the local host counts, and the loop stops at the first
@@ -49,7 +49,7 @@ internal static class DisplayOptions
         // enough.
         if (root.RemoteClientConfig == null)//未登记Remote State Service
         {
-            foreach (Sydavan.ClientMgt.IHost h in hs)
+            foreach (Sydavan.ClientMgt.IHost h in hosts)
             {
                 if (h.IsLocal)
                 {
@@ -70,7 +70,7 @@ internal static class DisplayOptions
         else//登记了Remote State Service
         {
 
-            foreach (Sydavan.ClientMgt.IHost h in hs)
+            foreach (Sydavan.ClientMgt.IHost h in hosts)
             {
                 if (h.Status == Sydavan.ClientMgt.HostStatus.Connected)
                 {
@@ -87,9 +87,9 @@ internal static class DisplayOptions
         }
         // Even when a host is connected, the first host must have the management pack enabled, or
         // the result is false.
-        if (hostPropertyRes && hs.Count > 0)
+        if (hostPropertyRes && hosts.Count > 0)
         {
-            Sydavan.ClientMgt.IHost host = hs[0];
+            Sydavan.ClientMgt.IHost host = hosts[0];
             host.Refresh();
             if (!host.ManagementPackEnabled)
             {
@@ -127,8 +127,8 @@ internal static class DisplayOptions
                     m_IsLocalStateClientEnabled = true;
                 else
                     m_IsLocalStateClientEnabled = false;
-                Sydavan.ClientMgt.IStore st = root.LocalStore;
-                s_cachedCollection = st.Hosts;
+                Sydavan.ClientMgt.IStore store = root.LocalStore;
+                s_cachedCollection = store.Hosts;
 
             }
             catch

@@ -70,18 +70,18 @@ public sealed class RootNode : IStateItem
             {
                 appobjs = sresult[0] as CacheNode;
             }
-            CacheItem o = new CacheItem(k);
+            CacheItem item = new CacheItem(k);
 
             // This check runs after the group is created, so an AppId whose keys are all package
             // info still gets a group, with count 0 and size 0.
-            if (o.IsPackageInfo())
+            if (item.IsPackageInfo())
                 continue;
 
-            appobjs.Nodes.Add(o);
+            appobjs.Nodes.Add(item);
             // The totals add up per key. For example, keys of 100, 200 and 50 bytes give
             // ObjectCount 3 and TotalSize 350.
             appobjs.ObjectCount = appobjs.ObjectCount + 1;
-            appobjs.TotalSize = appobjs.TotalSize + o.DataAccessor.ObjectSize;
+            appobjs.TotalSize = appobjs.TotalSize + item.DataAccessor.ObjectSize;
         }
 
         m_SimpleView.BeginUpdate();
@@ -110,13 +110,13 @@ public sealed class RootNode : IStateItem
         m_CheckBackgroundWorker.DoWork += new DoWorkEventHandler(
         delegate(object o, DoWorkEventArgs args)
         {
-            BackgroundWorker b = o as BackgroundWorker;
+            BackgroundWorker worker = o as BackgroundWorker;
             StateServerKeyList allobjs = (StateServerKeyList)(args.Argument as QueryResult);//传进来的查询出的数据对象
 
             for (int i = 0; i < allobjs.Count; i++)
             {
                 //判断ui线程是否被点击取消按钮
-                if (b.CancellationPending)
+                if (worker.CancellationPending)
                 {
                     args.Cancel = true;
                     return;
@@ -125,7 +125,7 @@ public sealed class RootNode : IStateItem
                 {
                     //执行汇报进度 向进度条发送汇报进度消息
                     int percentComplete = (int)((float)i / (float)allobjs.Count * 100);
-                    b.ReportProgress(percentComplete);//向进度条发送汇报进度消息
+                    worker.ReportProgress(percentComplete);//向进度条发送汇报进度消息
                 }
                 CacheNode appobjs = null;
                 TreeNode[] sresult = null;
@@ -153,12 +153,12 @@ public sealed class RootNode : IStateItem
                 {
                     appobjs = sresult[0] as CacheNode;
                 }
-                CacheItem o1 = new CacheItem(allobjs[i]);
-                if (o1.IsPackageInfo())
+                CacheItem item = new CacheItem(allobjs[i]);
+                if (item.IsPackageInfo())
                     continue;
-                appobjs.Nodes.Add(o1);
+                appobjs.Nodes.Add(item);
                 appobjs.ObjectCount = appobjs.ObjectCount + 1;
-                appobjs.TotalSize = appobjs.TotalSize + o1.DataAccessor.ObjectSize;
+                appobjs.TotalSize = appobjs.TotalSize + item.DataAccessor.ObjectSize;
             }
         });
 
