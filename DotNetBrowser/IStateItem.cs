@@ -8,9 +8,7 @@ public abstract class IStateItem : TreeNode
     public abstract ItemPanelBase GetContentCache();
     public void Initialize()
     {
-        IStateItem bObj = this;
-
-        bObj.OnInitialized(true);
+        OnInitialized(true);
     }
     /// <summary>
     /// A hook that does nothing by default. Initialize always passes true.

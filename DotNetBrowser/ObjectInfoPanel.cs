@@ -139,10 +139,7 @@ namespace DotNetBrowser
 			keyValue.Size = new System.Drawing.Size(58, 13);
 			keyValue.TabIndex = 30;
 			keyValue.Text = DotNetBrowser.ResourceStrings.Lookup(1170713360);
-			System.Windows.Forms.ToolStripItemCollection menuItems = keyContextMenu.Items;
-			System.Windows.Forms.ToolStripItem[] newItems = new System.Windows.Forms.ToolStripItem[1];
-			newItems[0] = copyKeyMenuItem;
-			menuItems.AddRange(newItems);
+			keyContextMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { copyKeyMenuItem });
 			keyContextMenu.Name = DotNetBrowser.ResourceStrings.Lookup(1170713358);
 			keyContextMenu.Size = new System.Drawing.Size(111, 26);
 			copyKeyMenuItem.Image = DotNetBrowser.Strings.GetBitmap6();
@@ -274,7 +271,7 @@ namespace DotNetBrowser
 		/// </summary>
 		public override void LoadItem(IStateItem item)
 		{
-			cacheItem = (CacheItem)(object)item;
+			cacheItem = (CacheItem)item;
 			string parentKey1, parentKey2;
 			StateServerKey key = cacheItem.GetKey();
 			// The name caption changes for session keys and must be set back in the other branch

@@ -254,7 +254,7 @@ public sealed class ObjectTreeListControl : System.Windows.Forms.UserControl {
 				newRoot.SelectImageIndex = 2;
 				// The Tag is the DictionaryEntry, not the value, so expanding it lists the entry's
 				// Key and Value properties.
-				newRoot.Tag = (object)de;
+				newRoot.Tag = de;
 
 				if (recursive)	CreateChildNodes(newRoot, false);
 			}			

@@ -110,7 +110,7 @@ public sealed class ObjectTreeViewControl : System.Windows.Forms.UserControl {
 			foreach(DictionaryEntry de in dict) {
 				TreeNode newRoot = new TreeNode();
 				// The Tag is the DictionaryEntry, so expanding it lists its Key and Value.
-				newRoot.Tag = (object)de;
+				newRoot.Tag = de;
 				newRoot.Text = String.Format("[{0}] ({1}): {2}", GetSafeValue(de.Key), de.Value == null ? "null" : de.Value.GetType().ToString(), GetSafeValue(de.Value));
 				// Children are built before the node is added to its parent; this works because
 				// each TreeNode keeps its own Nodes collection.
@@ -162,7 +162,7 @@ public sealed class ObjectTreeViewControl : System.Windows.Forms.UserControl {
 				} catch { 
 					// A failed read stores the placeholder string as the Tag, which then becomes a
 					// leaf that cannot be expanded.
-					newRoot.Tag = (object)"< UNREADABLE >";
+					newRoot.Tag = "< UNREADABLE >";
 				}
 				newRoot.Text = String.Format("{0} ({1}): {2}", info.Name, info.PropertyType, GetSafeValue(newRoot.Tag));
 				if (recursive && newRoot.Tag != null)

@@ -55,9 +55,9 @@ public sealed class ProgressDialog : Form {
         this.layoutPanel.AutoSize = true;
         this.layoutPanel.ColumnCount = 1;
         this.layoutPanel.ColumnStyles.Add(new ColumnStyle());
-        this.layoutPanel.Controls.Add((Control) this.progressBar, 0, 1);
-        this.layoutPanel.Controls.Add((Control) this.fileLabel, 0, 0);
-        this.layoutPanel.Controls.Add((Control) this.cancelButton, 0, 2);
+        this.layoutPanel.Controls.Add(this.progressBar, 0, 1);
+        this.layoutPanel.Controls.Add(this.fileLabel, 0, 0);
+        this.layoutPanel.Controls.Add(this.cancelButton, 0, 2);
         this.layoutPanel.Dock = DockStyle.Fill;
         this.layoutPanel.Location = new Point(0, 0);
         this.layoutPanel.Name = ResourceStrings.Lookup(1170714273);
@@ -71,10 +71,10 @@ public sealed class ProgressDialog : Form {
         this.AutoScaleMode = AutoScaleMode.Font;
         this.AutoSize = true;
         this.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-        this.CancelButton = (IButtonControl) this.cancelButton;
+        this.CancelButton = this.cancelButton;
         this.ClientSize = new Size(330, 104);
         this.ControlBox = false;
-        this.Controls.Add((Control) this.layoutPanel);
+        this.Controls.Add(this.layoutPanel);
         this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
         this.MaximizeBox = false;
         this.MinimizeBox = false;

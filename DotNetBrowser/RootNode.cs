@@ -44,7 +44,7 @@ public sealed class RootNode : IStateItem
         //每次刷新之前, 先清掉所有子节点
         Nodes.Clear();
 
-        StateServerKeyList allobjs = (StateServerKeyList)DataAccessor.QueryAllObjects((IndexCollection)null);
+        StateServerKeyList allobjs = (StateServerKeyList)DataAccessor.QueryAllObjects(null);
 
 
         CacheNode appobjs = null;
@@ -181,11 +181,11 @@ public sealed class RootNode : IStateItem
                 // before the message.
                 if (args.Error != null)
                 {
-                    MessageBox.Show((IWin32Window)m_SimpleNodeController, args.Error.Message, Strings.GetString11(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(m_SimpleNodeController, args.Error.Message, Strings.GetString11(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
                 else if (args.Cancelled)
                 {
-                    MessageBox.Show((IWin32Window)m_SimpleNodeController, Strings.GetString8(), Strings.GetString6(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MessageBox.Show(m_SimpleNodeController, Strings.GetString8(), Strings.GetString6(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
             });
 
@@ -209,7 +209,7 @@ public sealed class RootNode : IStateItem
 
         try
         {
-            QueryResult allobjs = DataAccessor.QueryAllObjects((IndexCollection)null);
+            QueryResult allobjs = DataAccessor.QueryAllObjects(null);
 
             // RunWorkerCompleted is raised through the UI thread's message loop, so it cannot run
             // before m_pgdlg is assigned below. Progress reported before the dialog is visible is

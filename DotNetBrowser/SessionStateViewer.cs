@@ -32,8 +32,8 @@ public sealed class SessionStateViewer : ItemPanelBase {
 
     public override void ShowItem(IStateItem stateItem) {
         this.item = (CacheItem) stateItem;
-        this.deserialized = (object) null;
-        this.data = (byte[]) null;
+        this.deserialized = null;
+        this.data = null;
         this.ResetHexViewer();
         this.infoPanel.LoadItem(this.item);
 
@@ -65,10 +65,10 @@ public sealed class SessionStateViewer : ItemPanelBase {
             MemoryStream memoryStream = new MemoryStream(this.data);
             if (this.item.GetKey().IsSessionKey) {
                 this.infoPanel.statusValue.Text = ResourceStrings.Lookup(1170717293);
-                this.deserialized = (object) this.ReadSessionItems(memoryStream);
+                this.deserialized = this.ReadSessionItems(memoryStream);
             } else {
                 BinaryFormatter binaryFormatter = new BinaryFormatter();
-                this.deserialized = binaryFormatter.Deserialize((Stream) memoryStream);
+                this.deserialized = binaryFormatter.Deserialize(memoryStream);
                 this.infoPanel.statusValue.Text = ResourceStrings.Lookup(1170717255);
             }
             this.inspector.ShowObject(this.deserialized, this.item.Text);
@@ -76,11 +76,11 @@ public sealed class SessionStateViewer : ItemPanelBase {
             this.inspector.BringToFront();
             this.contentsBox.Visible = false;
         } catch (Exception ex) {
-            this.inspector.ShowObject((object) null, this.item.Text);
+            this.inspector.ShowObject(null, this.item.Text);
             this.contentsBox.Visible = true;
             this.contentsBox.BringToFront();
             this.inspector.Visible = false;
-            string recoveredText = (string) null;
+            string recoveredText = null;
             if (this.data != null)
                 recoveredText = this.ExtractSerializedText(this.data);
             if (recoveredText != null) {
@@ -104,12 +104,12 @@ public sealed class SessionStateViewer : ItemPanelBase {
 
     public void ResetHexViewer() {
         if (this.byteViewer != null) {
-            this.hexDumpPage.Controls.Remove((Control) this.byteViewer);
+            this.hexDumpPage.Controls.Remove(this.byteViewer);
             this.byteViewer.Dispose();
-            this.byteViewer = (ByteViewer) null;
+            this.byteViewer = null;
         }
         this.byteViewer = new ByteViewer();
-        this.hexDumpPage.Controls.Add((Control) this.byteViewer);
+        this.hexDumpPage.Controls.Add(this.byteViewer);
         this.byteViewer.Dock = DockStyle.Fill;
     }
 
@@ -123,7 +123,7 @@ public sealed class SessionStateViewer : ItemPanelBase {
 
     private SessionStateItemCollection ReadSessionItems(MemoryStream ms) {
         try {
-            BinaryReader binaryReader = new BinaryReader((Stream) ms);
+            BinaryReader binaryReader = new BinaryReader(ms);
             binaryReader.ReadInt32();
             bool hasItems = binaryReader.ReadBoolean();
             bool hasStaticObjects = binaryReader.ReadBoolean();
@@ -134,7 +134,7 @@ public sealed class SessionStateViewer : ItemPanelBase {
                 stateItemCollection = new SessionStateItemCollection();
             if (hasStaticObjects)
                 HttpStaticObjectsCollection.Deserialize(binaryReader);
-            if ((int) binaryReader.ReadByte() != 255)
+            if (binaryReader.ReadByte() != 255)
                 throw new ApplicationException(ResourceStrings.Lookup(1170717974));
             return stateItemCollection;
         } catch {
@@ -155,18 +155,18 @@ public sealed class SessionStateViewer : ItemPanelBase {
 
     private string ExtractSerializedText(byte[] bytes) {
         try {
-            if (bytes.Length > 2 && bytes[0] == (byte) 172 && bytes[1] == (byte) 237) {
+            if (bytes.Length > 2 && bytes[0] == 172 && bytes[1] == 237) {
                 int index = 0;
                 for (; index < bytes.Length; ++index) {
-                    if (bytes[index] == (byte) 114 || bytes[index] == (byte) 116) {
-                        int length = (int) bytes[index + 1] * 256 + (int) bytes[index + 2];
+                    if (bytes[index] == 114 || bytes[index] == 116) {
+                        int length = bytes[index + 1] * 256 + bytes[index + 2];
                         byte[] textBytes = new byte[length];
-                        Array.Copy((Array) bytes, index + 3, (Array) textBytes, 0, length);
+                        Array.Copy(bytes, index + 3, textBytes, 0, length);
                         ASCIIEncoding asciiEncoding = new ASCIIEncoding();
                         string str = asciiEncoding.GetString(textBytes);
-                        return ((int) bytes[index] == 114 ? ResourceStrings.Lookup(1170718102) : ResourceStrings.Lookup(1170718130)) + str;
+                        return (bytes[index] == 114 ? ResourceStrings.Lookup(1170718102) : ResourceStrings.Lookup(1170718130)) + str;
                     }
-                    if (bytes[index] == (byte) 117) {
+                    if (bytes[index] == 117) {
                         return ResourceStrings.Lookup(1170717814);
                     }
                 }
@@ -174,7 +174,7 @@ public sealed class SessionStateViewer : ItemPanelBase {
             }
         } catch {
         }
-        return (string) null;
+        return null;
     }
 
     protected override void Dispose(bool disposing) {
@@ -184,7 +184,7 @@ public sealed class SessionStateViewer : ItemPanelBase {
     }
 
     private void InitializeComponent() {
-        this.components = (IContainer) new Container();
+        this.components = new Container();
         ComponentResourceManager resources = new ComponentResourceManager(typeof (SessionStateViewer));
         this.tabControl = new TabControl();
         this.actionsPage = new TabPage();
@@ -198,9 +198,9 @@ public sealed class SessionStateViewer : ItemPanelBase {
         this.actionsPage.SuspendLayout();
         this.interpretationPage.SuspendLayout();
         this.SuspendLayout();
-        this.tabControl.Controls.Add((Control) this.actionsPage);
-        this.tabControl.Controls.Add((Control) this.interpretationPage);
-        this.tabControl.Controls.Add((Control) this.hexDumpPage);
+        this.tabControl.Controls.Add(this.actionsPage);
+        this.tabControl.Controls.Add(this.interpretationPage);
+        this.tabControl.Controls.Add(this.hexDumpPage);
         this.tabControl.Dock = DockStyle.Fill;
         this.tabControl.ImageList = this.tabImages;
         this.tabControl.Location = new Point(0, 0);
@@ -208,7 +208,7 @@ public sealed class SessionStateViewer : ItemPanelBase {
         this.tabControl.SelectedIndex = 0;
         this.tabControl.Size = new Size(459, 445);
         this.tabControl.TabIndex = 0;
-        this.actionsPage.Controls.Add((Control) this.infoPanel);
+        this.actionsPage.Controls.Add(this.infoPanel);
         this.actionsPage.ImageIndex = 0;
         this.actionsPage.Location = new Point(4, 23);
         this.actionsPage.Name = ResourceStrings.Lookup(1170717773);
@@ -217,8 +217,8 @@ public sealed class SessionStateViewer : ItemPanelBase {
         this.actionsPage.TabIndex = 0;
         this.actionsPage.Text = ResourceStrings.Lookup(1170717755);
         this.actionsPage.UseVisualStyleBackColor = true;
-        this.interpretationPage.Controls.Add((Control) this.inspector);
-        this.interpretationPage.Controls.Add((Control) this.contentsBox);
+        this.interpretationPage.Controls.Add(this.inspector);
+        this.interpretationPage.Controls.Add(this.contentsBox);
         this.interpretationPage.ImageIndex = 1;
         this.interpretationPage.Location = new Point(4, 23);
         this.interpretationPage.Name = ResourceStrings.Lookup(1170717739);
@@ -260,13 +260,13 @@ public sealed class SessionStateViewer : ItemPanelBase {
         this.infoPanel.TabIndex = 0;
         this.AutoScaleDimensions = new SizeF(6f, 13f);
         this.AutoScaleMode = AutoScaleMode.Font;
-        this.Controls.Add((Control) this.tabControl);
+        this.Controls.Add(this.tabControl);
         this.Name = ResourceStrings.Lookup(1170718552);
         this.Size = new Size(459, 445);
-        this.Load += (EventHandler) ((sender, args) => {
+        this.Load += (sender, args) => {
             this.infoPanel.BorderStyle = BorderStyle.None;
             this.infoPanel.BackColor = Color.Transparent;
-        } );
+        };
         this.tabControl.ResumeLayout(false);
         this.actionsPage.ResumeLayout(false);
         this.interpretationPage.ResumeLayout(false);
