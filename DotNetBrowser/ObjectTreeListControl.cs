@@ -20,9 +20,9 @@ public sealed class ObjectTreeListControl : System.Windows.Forms.UserControl {
 	private System.ComponentModel.IContainer components;
 
 	private DevExpress.XtraTreeList.TreeList tl;
-	private DevExpress.XtraTreeList.Columns.TreeListColumn col_01;
-	private DevExpress.XtraTreeList.Columns.TreeListColumn col_02;
-	private DevExpress.XtraTreeList.Columns.TreeListColumn col_03;
+	private DevExpress.XtraTreeList.Columns.TreeListColumn colName;
+	private DevExpress.XtraTreeList.Columns.TreeListColumn colValue;
+	private DevExpress.XtraTreeList.Columns.TreeListColumn colType;
 	private System.Windows.Forms.ContextMenuStrip contextMenu;
 	private System.Windows.Forms.ToolStripMenuItem copyDataToolStripMenuItem;
 	private System.Windows.Forms.ImageList ail;
@@ -58,9 +58,9 @@ public sealed class ObjectTreeListControl : System.Windows.Forms.UserControl {
 		this.components = new System.ComponentModel.Container();
 		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ObjectTreeListControl));
 		this.tl = new DevExpress.XtraTreeList.TreeList();
-		this.col_01 = new DevExpress.XtraTreeList.Columns.TreeListColumn();
-		this.col_02 = new DevExpress.XtraTreeList.Columns.TreeListColumn();
-		this.col_03 = new DevExpress.XtraTreeList.Columns.TreeListColumn();
+		this.colName = new DevExpress.XtraTreeList.Columns.TreeListColumn();
+		this.colValue = new DevExpress.XtraTreeList.Columns.TreeListColumn();
+		this.colType = new DevExpress.XtraTreeList.Columns.TreeListColumn();
 		this.ail = new System.Windows.Forms.ImageList(components);
 		this.contextMenu = new System.Windows.Forms.ContextMenuStrip(components);
 		this.copyDataToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -71,9 +71,9 @@ public sealed class ObjectTreeListControl : System.Windows.Forms.UserControl {
 		// tl
 		// 
 		this.tl.Columns.AddRange(new DevExpress.XtraTreeList.Columns.TreeListColumn[] {
-			this.col_01,
-			this.col_02,
-			this.col_03});
+			this.colName,
+			this.colValue,
+			this.colType});
 		this.tl.Dock = System.Windows.Forms.DockStyle.Fill;
 		this.tl.Location = new System.Drawing.Point(0, 0);
 		this.tl.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
@@ -100,35 +100,35 @@ public sealed class ObjectTreeListControl : System.Windows.Forms.UserControl {
 		};
 		this.tl.BeforeExpand += new DevExpress.XtraTreeList.BeforeExpandEventHandler(this.TL_BeforeExpand);
 		// 
-		// col_01
+		// colName
 		// 
-		this.col_01.Caption = "Name";
-		this.col_01.FieldName = "Name";
-		this.col_01.Name = "col_01";
-		this.col_01.OptionsColumn.AllowMove = false;
-		this.col_01.OptionsColumn.AllowSort = false;
-		this.col_01.Visible = true;
-		this.col_01.VisibleIndex = 0;
+		this.colName.Caption = "Name";
+		this.colName.FieldName = "Name";
+		this.colName.Name = "colName";
+		this.colName.OptionsColumn.AllowMove = false;
+		this.colName.OptionsColumn.AllowSort = false;
+		this.colName.Visible = true;
+		this.colName.VisibleIndex = 0;
 		// 
-		// col_02
+		// colValue
 		// 
-		this.col_02.Caption = "Value";
-		this.col_02.FieldName = "Value";
-		this.col_02.Name = "col_02";
-		this.col_02.OptionsColumn.AllowMove = false;
-		this.col_02.OptionsColumn.AllowSort = false;
-		this.col_02.Visible = true;
-		this.col_02.VisibleIndex = 1;
+		this.colValue.Caption = "Value";
+		this.colValue.FieldName = "Value";
+		this.colValue.Name = "colValue";
+		this.colValue.OptionsColumn.AllowMove = false;
+		this.colValue.OptionsColumn.AllowSort = false;
+		this.colValue.Visible = true;
+		this.colValue.VisibleIndex = 1;
 		// 
-		// col_03
+		// colType
 		// 
-		this.col_03.Caption = "Type";
-		this.col_03.FieldName = "Type";
-		this.col_03.Name = "col_03";
-		this.col_03.OptionsColumn.AllowMove = false;
-		this.col_03.OptionsColumn.AllowSort = false;
-		this.col_03.Visible = true;
-		this.col_03.VisibleIndex = 2;
+		this.colType.Caption = "Type";
+		this.colType.FieldName = "Type";
+		this.colType.Name = "colType";
+		this.colType.OptionsColumn.AllowMove = false;
+		this.colType.OptionsColumn.AllowSort = false;
+		this.colType.Visible = true;
+		this.colType.VisibleIndex = 2;
 		// 
 		// ail
 		// 
