@@ -44,7 +44,7 @@ public sealed class RootNode : IStateItem
         //每次刷新之前, 先清掉所有子节点
         Nodes.Clear();
 
-        StateServerKeyList allobjs = (StateServerKeyList)DataAccessor.QueryAllObjects((IndexCollection)null);
+        StateServerKeyList allobjs = (StateServerKeyList)DataAccessor.QueryAllObjects(null);
 
 
         CacheNode appobjs = null;
@@ -70,18 +70,18 @@ public sealed class RootNode : IStateItem
             {
                 appobjs = sresult[0] as CacheNode;
             }
-            CacheItem o = new CacheItem(k);
+            CacheItem item = new CacheItem(k);
 
             // This check runs after the group is created, so an AppId whose keys are all package
             // info still gets a group, with count 0 and size 0.
-            if (o.IsPackageInfo())
+            if (item.IsPackageInfo())
                 continue;
 
-            appobjs.Nodes.Add(o);
+            appobjs.Nodes.Add(item);
             // The totals add up per key. For example, keys of 100, 200 and 50 bytes give
             // ObjectCount 3 and TotalSize 350.
             appobjs.ObjectCount = appobjs.ObjectCount + 1;
-            appobjs.TotalSize = appobjs.TotalSize + o.DataAccessor.ObjectSize;
+            appobjs.TotalSize = appobjs.TotalSize + item.DataAccessor.ObjectSize;
         }
 
         m_SimpleView.BeginUpdate();
@@ -110,13 +110,13 @@ public sealed class RootNode : IStateItem
         m_CheckBackgroundWorker.DoWork += new DoWorkEventHandler(
         delegate(object o, DoWorkEventArgs args)
         {
-            BackgroundWorker b = o as BackgroundWorker;
+            BackgroundWorker worker = o as BackgroundWorker;
             StateServerKeyList allobjs = (StateServerKeyList)(args.Argument as QueryResult);//传进来的查询出的数据对象
 
             for (int i = 0; i < allobjs.Count; i++)
             {
                 //判断ui线程是否被点击取消按钮
-                if (b.CancellationPending)
+                if (worker.CancellationPending)
                 {
                     args.Cancel = true;
                     return;
@@ -125,7 +125,7 @@ public sealed class RootNode : IStateItem
                 {
                     //执行汇报进度 向进度条发送汇报进度消息
                     int percentComplete = (int)((float)i / (float)allobjs.Count * 100);
-                    b.ReportProgress(percentComplete);//向进度条发送汇报进度消息
+                    worker.ReportProgress(percentComplete);//向进度条发送汇报进度消息
                 }
                 CacheNode appobjs = null;
                 TreeNode[] sresult = null;
@@ -153,12 +153,12 @@ public sealed class RootNode : IStateItem
                 {
                     appobjs = sresult[0] as CacheNode;
                 }
-                CacheItem o1 = new CacheItem(allobjs[i]);
-                if (o1.IsPackageInfo())
+                CacheItem item = new CacheItem(allobjs[i]);
+                if (item.IsPackageInfo())
                     continue;
-                appobjs.Nodes.Add(o1);
+                appobjs.Nodes.Add(item);
                 appobjs.ObjectCount = appobjs.ObjectCount + 1;
-                appobjs.TotalSize = appobjs.TotalSize + o1.DataAccessor.ObjectSize;
+                appobjs.TotalSize = appobjs.TotalSize + item.DataAccessor.ObjectSize;
             }
         });
 
@@ -181,11 +181,11 @@ public sealed class RootNode : IStateItem
                 // before the message.
                 if (args.Error != null)
                 {
-                    MessageBox.Show((IWin32Window)m_SimpleNodeController, args.Error.Message, Strings.GetString11(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(m_SimpleNodeController, args.Error.Message, Strings.GetString11(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
                 else if (args.Cancelled)
                 {
-                    MessageBox.Show((IWin32Window)m_SimpleNodeController, Strings.GetString8(), Strings.GetString6(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MessageBox.Show(m_SimpleNodeController, Strings.GetString8(), Strings.GetString6(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
             });
 
@@ -209,7 +209,7 @@ public sealed class RootNode : IStateItem
 
         try
         {
-            QueryResult allobjs = DataAccessor.QueryAllObjects((IndexCollection)null);
+            QueryResult allobjs = DataAccessor.QueryAllObjects(null);
 
             // RunWorkerCompleted is raised through the UI thread's message loop, so it cannot run
             // before m_pgdlg is assigned below. Progress reported before the dialog is visible is
@@ -286,230 +286,4 @@ public sealed class RootNode : IStateItem
     
         return false;
     }
-}
-
-
-namespace DotNetBrowser
-{
-internal static class DisplayOptions
-{
-    static bool s_cachedResult = false;
-    static DateTime s_cachedTime = DateTime.MinValue;
-    static Sydavan.ClientMgt.IHostCollection s_cachedCollection = null;
-    /// <summary>
-    /// Within one second of the last check, CheckAvailability returns the stored result without
-    /// contacting the service and without prompting.
-    /// </summary>
-    static TimeSpan s_cacheTime = TimeSpan.FromSeconds(1);
-    static bool m_IsLocalStateClientEnabled = true;
-
-    /// <summary>
-    /// Not cached: every call contacts the service and shows a message on each failure.
-    /// </summary>
-    public static bool CheckHostConfiguration()
-    {
-        Sydavan.ClientMgt.SydavanRoot root = null;
-
-        try
-        {
-            root = new Sydavan.ClientMgt.SydavanRoot();
-            root.SetClientRetryParameters(1, 0);
-
-        }
-
-        catch
-        {
-            MessageBox.Show(Strings.GetString25(),
-                Strings.GetString11(),
-                MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            return false;
-        }
-
-        bool hostPropertyRes = false;
-
-        Sydavan.ClientMgt.IStore st = root.LocalStore;
-        Sydavan.ClientMgt.IHostCollection hs = st.Hosts;
-        hs.Refresh();
-
-
-        // Without a remote config only the local host counts, and the loop stops at the first
-        // local host whether it is connected or not. With a remote config, any connected host is
-        // enough.
-        if (root.RemoteClientConfig == null)//未登记Remote State Service
-        {
-            foreach (Sydavan.ClientMgt.IHost h in hs)
-            {
-                if (h.IsLocal)
-                {
-                    if (h.Status == Sydavan.ClientMgt.HostStatus.Connected)
-                    {
-                        hostPropertyRes = true;
-                    }
-                    break;
-                }
-            }
-            if (hostPropertyRes == false)
-            {
-                MessageBox.Show(Strings.GetString24(),
-                    Strings.GetString11(),
-                    MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            }
-        }
-        else//登记了Remote State Service
-        {
-
-            foreach (Sydavan.ClientMgt.IHost h in hs)
-            {
-                if (h.Status == Sydavan.ClientMgt.HostStatus.Connected)
-                {
-                    hostPropertyRes = true;
-                    break;
-                }
-            }
-            if (hostPropertyRes == false)
-            {
-                MessageBox.Show(Strings.GetString27(),
-                    Strings.GetString11(),
-                    MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            }
-        }
-        // Even when a host is connected, the first host must have the management pack enabled, or
-        // the result is false.
-        if (hostPropertyRes && hs.Count > 0)
-        {
-            Sydavan.ClientMgt.IHost host = hs[0];
-            host.Refresh();
-            if (!host.ManagementPackEnabled)
-            {
-                hostPropertyRes = false;
-                MessageBox.Show(Strings.GetString26(), Strings.GetString11(),
-                    MessageBoxButtons.OK, MessageBoxIcon.Information);
-
-            }
-        }
-        return hostPropertyRes;
-
-    }
-
-
-    public static bool CheckAvailability(bool wantToDisplayPrompt)
-    {
-
-        if (DateTime.Now - s_cachedTime < s_cacheTime)
-            return s_cachedResult;
-        bool result = true;
-
-        string promptMessage = null;
-
-
-
-
-        //去StateService获取IHostCollection
-        if (s_cachedCollection == null)
-        {
-            try
-            {
-                Sydavan.ClientMgt.SydavanRoot root = new Sydavan.ClientMgt.SydavanRoot();
-                root.SetClientRetryParameters(1, 0);
-                if (root.RemoteClientConfig == null)
-                    m_IsLocalStateClientEnabled = true;
-                else
-                    m_IsLocalStateClientEnabled = false;
-                Sydavan.ClientMgt.IStore st = root.LocalStore;
-                s_cachedCollection = st.Hosts;
-
-            }
-            catch
-            {
-                result = false;
-                promptMessage = Strings.GetString25();
-            }
-        }
-
-        if (result)
-        {
-            try
-            {
-                s_cachedCollection.Refresh();
-            }
-            catch
-            {
-                result = false;
-                promptMessage = Strings.GetString25();
-            }
-        }
-
-        if (result)
-        {
-            bool hostPropertyRes = false;
-
-            //没有登记Remote IpDns Service
-            if (m_IsLocalStateClientEnabled)
-            {
-                foreach (Sydavan.ClientMgt.IHost h in s_cachedCollection)
-                {
-                    if (h.IsLocal)
-                    {
-                        if (h.Status == Sydavan.ClientMgt.HostStatus.Connected)
-                        {
-                            hostPropertyRes = true;
-                        }
-                        break;
-                    }
-                }
-                if (hostPropertyRes == false)
-                {
-                    promptMessage = Strings.GetString24();
-                }
-
-            }
-            else//登记Remote IpDns Service
-            {
-                foreach (Sydavan.ClientMgt.IHost h in s_cachedCollection)
-                {
-                    if (h.Status == Sydavan.ClientMgt.HostStatus.Connected)
-                    {
-                        hostPropertyRes = true;
-                        break;
-                    }
-                }
-                if (hostPropertyRes == false)
-                {
-                    promptMessage = Strings.GetString27();
-                }
-            }
-            result = hostPropertyRes;
-
-        }
-
-
-
-        if (!result)
-        {
-            // A prompt appears only when availability goes from true to false. s_cachedResult
-            // starts false, so a failure on the first call shows nothing, and repeated failures
-            // show it once.
-            if (s_cachedResult && wantToDisplayPrompt)
-            {
-                if (promptMessage != null)
-                    MessageBox.Show(promptMessage, Strings.GetString11(),
-                        MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            }
-        }
-        // The timestamp is updated on both success and failure, so a failure is also held for one
-        // second.
-        s_cachedResult = result;
-        s_cachedTime = DateTime.Now;
-
-        return result;
-    }
-
-    /// <summary>
-    /// A key is shown by its readable string when the caller wants one; otherwise by its bytes.
-    /// </summary>
-    public static bool GetShowKeyStrings(bool wantKeyStrings)
-    {
-        return wantKeyStrings;
-    }
-}
 }
