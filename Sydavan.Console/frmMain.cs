@@ -642,7 +642,7 @@ namespace Sydavan.Console
 			if (store is Sydavan.ClientMgt.Store) 
 			{
 				splash = new SplashScreen(
-					 (Stream)assem.GetManifestResourceStream("Sydavan.Console.Icons.splash.jpg"));
+					 assem.GetManifestResourceStream("Sydavan.Console.Icons.splash.jpg"));
 			}
 
 			try 
@@ -1133,7 +1133,7 @@ namespace Sydavan.Console
 			{
 				// The node is selected before the menu is built because every popup handler reads
 				// treeNav.SelectedNode.
-				TreeNode node = (TreeNode)treeNav.GetNodeAt(e.X, e.Y);
+				TreeNode node = treeNav.GetNodeAt(e.X, e.Y);
 				if(node == null)
 					return;
 
