@@ -722,8 +722,8 @@ namespace Sydavan.Console.UserControls
 			}
 			catch (System.Exception ex)
 			{
-				InternalErrorDialog dlg2 = new InternalErrorDialog(ex.ToString());
-				dlg2.ShowDialog();
+				InternalErrorDialog dlg = new InternalErrorDialog(ex.ToString());
+				dlg.ShowDialog();
 				Application.Exit();
 			}
 			// This also runs after a handled error, so the list shows what the store holds even
@@ -884,8 +884,8 @@ namespace Sydavan.Console.UserControls
 			}
 			catch (System.Exception ex)
 			{
-				InternalErrorDialog dlg2 = new InternalErrorDialog(ex.ToString());
-				dlg2.ShowDialog();
+				InternalErrorDialog dlg = new InternalErrorDialog(ex.ToString());
+				dlg.ShowDialog();
 				Application.Exit();
 			}
 			// This runs after every handled error as well as after success.
