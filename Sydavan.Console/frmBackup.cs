@@ -334,8 +334,8 @@ namespace Sydavan.Console
 			cbAppName.Items.Add("<Default>");
 			// Index 0 is always the "<Default>" entry and the cache names follow it;
 			// btnStartBackup_Click relies on index 0 meaning Default.
-			foreach (String _appName in _appNames)
-				cbAppName.Items.Add(_appName);
+			foreach (String appName in _appNames)
+				cbAppName.Items.Add(appName);
 			// The format gives only digits and a hyphen, 13 characters, which the KeyPress filter
 			// and the 127-character limit both accept.
 			txtBackupId.Text = DateTime.Now.ToString("yyyyMMdd-HHmm");
