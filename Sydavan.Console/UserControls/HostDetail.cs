@@ -2470,7 +2470,7 @@ namespace Sydavan.Console.UserControls
                     if (tabHostDetail.SelectedIndex == 3 && PaintChart)
                     {
                         // Update data on current host
-                        IList<string> cbsToUpdate = ChartUtilities.UpdateDisplayLabels(SeriesConfigMap);
+                        IList<string> updatedSeries = ChartUtilities.UpdateDisplayLabels(SeriesConfigMap);
 
                         ChartUtilities.SetChartRange(chart1);
                         
@@ -2481,7 +2481,7 @@ namespace Sydavan.Console.UserControls
                         
                         // Only the value labels that UpdateDisplayLabels reported as changed are
                         // repainted.
-                        foreach (string s in cbsToUpdate)
+                        foreach (string s in updatedSeries)
                         {
                             SeriesConfigMap[s].DisplayControl.Invalidate();
                         }

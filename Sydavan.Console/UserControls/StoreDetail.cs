@@ -1439,13 +1439,13 @@ namespace Sydavan.Console.UserControls
 
                     if (m_iSelectedTabPage == 2 && PaintChart)
                     {
-                        List<string> seriesWithNewMax = ChartUtilities.UpdateDisplayLabels(SeriesConfigMap);
+                        List<string> updatedSeries = ChartUtilities.UpdateDisplayLabels(SeriesConfigMap);
                         ChartUtilities.SetChartRange(chart1);
                         chart1.DataBind();
-                        // Only legend labels whose series reached a new maximum are repainted,
+                        // Only legend labels whose text changed are repainted,
                         // with the panel's layout suspended while they are invalidated.
                         this.panel1.SuspendLayout();
-                        foreach (string key in seriesWithNewMax)
+                        foreach (string key in updatedSeries)
                         {
                             SeriesConfigMap[key].DisplayControl.Invalidate();
                         }
