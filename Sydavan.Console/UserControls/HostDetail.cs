@@ -73,7 +73,7 @@ namespace Sydavan.Console.UserControls
 		private System.Windows.Forms.ComboBox cbGatewayBehavior;
 		private System.Windows.Forms.Label lblGatewayConfig;
 		private System.Windows.Forms.TabPage pageHostLicense;
-		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Label lblServerVersion;
 		private System.Windows.Forms.Label lblServerVersionVal;
 		private System.Windows.Forms.GroupBox grpLicensing;
 		private System.Windows.Forms.Label lblGeoLicensed;
@@ -249,7 +249,7 @@ namespace Sydavan.Console.UserControls
 			btnCancel = new Button();
 			btnApply = new Button();
 			pageHostLicense = new TabPage();
-			label1 = new Label();
+			lblServerVersion = new Label();
 			lblServerVersionVal = new Label();
 			grpLicensing = new GroupBox();
 			lblGridEdition = new Label();
@@ -864,7 +864,7 @@ namespace Sydavan.Console.UserControls
 			// 
 			// pageHostLicense
 			// 
-			pageHostLicense.Controls.Add(label1);
+			pageHostLicense.Controls.Add(lblServerVersion);
 			pageHostLicense.Controls.Add(lblServerVersionVal);
 			pageHostLicense.Controls.Add(grpLicensing);
 			pageHostLicense.Location = new Point(4, 22);
@@ -874,13 +874,13 @@ namespace Sydavan.Console.UserControls
 			pageHostLicense.Text = "Host Licensing";
 			pageHostLicense.UseVisualStyleBackColor = true;
 			// 
-			// label1
+			// lblServerVersion
 			// 
-			label1.Location = new Point(32, 224);
-			label1.Name = "label1";
-			label1.Size = new Size(124, 16);
-			label1.TabIndex = 9;
-			label1.Text = "Server Version:";
+			lblServerVersion.Location = new Point(32, 224);
+			lblServerVersion.Name = "lblServerVersion";
+			lblServerVersion.Size = new Size(124, 16);
+			lblServerVersion.TabIndex = 9;
+			lblServerVersion.Text = "Server Version:";
 			// 
 			// lblServerVersionVal
 			// 
