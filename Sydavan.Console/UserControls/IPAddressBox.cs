@@ -442,8 +442,6 @@ namespace Sydavan.Console.UserControls
 			set
 			{
 				this._forceImmediateValidation = value;
-				txtA.ForceImmediateValidation = txtB.ForceImmediateValidation = value;
-				txtC.ForceImmediateValidation = txtD.ForceImmediateValidation = value;
 			}
 		}
 

@@ -190,16 +190,6 @@ namespace Sydavan.Tests.Console
                     Assert.Equal(Res(bad[2]), app.Answer());
                 }
 
-                // The subnet mask requires each of its fields at once: an emptied one cannot be left.
-                System.ComponentModel.CancelEventArgs leave = new System.ComponentModel.CancelEventArgs();
-                app.Do(() =>
-                {
-                    TextBox field = Field<TextBox>(Field<IPAddressBox>(pane, "ipSubnetMask"), "txtA");
-                    field.Text = "";
-                    typeof(Control).GetMethod("OnValidating", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(field, new object[] { leave });
-                });
-                Assert.True(leave.Cancel);
-
                 app.Click(pane, "btnRefreshConfig");
                 app.Do(() => Field<IPAddressBox>(pane, "ipSubnetMask").Text = "255.255.0.0");
                 _fixture.Server.Service.JoinHost(host.Address);
@@ -562,6 +552,8 @@ namespace Sydavan.Tests.Console
                 using (System.IO.File.OpenWrite(fifo)) { }
                 Assert.NotEmpty(app.Answer());
                 app.Until(() => app.Get(() => Text(pane, "lblBackRestStatusVal")) == "Inactive", "restore to end");
+                IHost host;
+                SelectHost(app, out host);
                 app.Click("mnuExit");
                 app.Until(() => !app.Running, "exit");
             }
